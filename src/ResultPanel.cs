@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using DG.Tweening;
 
 /// <summary>
 /// Shows the end-of-stage score, gold and diamonds, then hands the level display to LevelSystem

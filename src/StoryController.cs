@@ -110,9 +110,22 @@ public class StoryController : MonoBehaviour
         if (!_DialogueManager._DialogueShowing && _WinBossDialogue._Sentences.Length > 1)
         {
             _DialogueManager.StartDialogue(_WinBossDialogue, 1, _WinBossDialogue._Sentences.Length - 1);
+            StartCoroutine(WinStageAfterDialogue());
             return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// The boss win was left to the story: the stage ends as a win once the win dialogue is over.
+    /// </summary>
+    IEnumerator WinStageAfterDialogue()
+    {
+        while (_DialogueManager._DialogueShowing)
+        {
+            yield return null;
+        }
+        GameObject.Find("UI").GetComponent<GameController>().GameEnd(true);
     }
 
     /// <summary>

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace GameHost.Scenes
+{
+    /// <summary>Registers every scene the game loads and every Resources prefab.</summary>
+    public static class SceneList
+    {
+        public static void Register()
+        {
+            ResourcePrefabs.Register();
+            Engine.RegisterScene("Title", Title.Build);
+        }
+    }
+}
