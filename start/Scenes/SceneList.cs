@@ -9,6 +9,7 @@ namespace GameHost.Scenes
         {
             ResourcePrefabs.Register();
             Engine.RegisterScene("Title", Title.Build);
+            Engine.RegisterScene("Mainmenu", Mainmenu.Build);
         }
     }
 }
