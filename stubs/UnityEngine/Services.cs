@@ -2,6 +2,7 @@
 // logging and the few settings classes the game's scripts touch.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -88,7 +89,7 @@ namespace UnityEngine
     /// <summary>A real store of ints, floats and strings, kept in a JSON file.</summary>
     public static class PlayerPrefs
     {
-        private static Dictionary<string, JsonElement> _Values = new Dictionary<string, JsonElement>();
+        private static Dictionary<string, object> _Values = new Dictionary<string, object>();
         private static string _Path;
         private static bool _Dirty;
 
@@ -96,34 +97,27 @@ namespace UnityEngine
         {
             _Path = path;
             _Dirty = false;
-            _Values = path != null && File.Exists(path) && new FileInfo(path).Length > 0
-                ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path))
-                : new Dictionary<string, JsonElement>();
+            _Values = new Dictionary<string, object>();
+            if (path == null || !File.Exists(path) || new FileInfo(path).Length == 0) return;
+            foreach (var p in JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path)))
+                _Values[p.Key] = p.Value[0] == "int" ? int.Parse(p.Value[1], CultureInfo.InvariantCulture)
+                    : p.Value[0] == "float" ? float.Parse(p.Value[1], CultureInfo.InvariantCulture) : (object)p.Value[1];
         }
 
-        private static void Set(string key, object value) { _Values[key] = JsonSerializer.SerializeToElement(value); _Dirty = true; }
+        private static void Set(string key, object value) { _Values[key] = value; _Dirty = true; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
-        {
-            return _Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-        }
+        public static int GetInt(string key, int defaultValue) { return _Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return _Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && !e.TryGetInt32(out _) ? e.GetSingle() : defaultValue;
-        }
+        public static float GetFloat(string key, float defaultValue) { return _Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 
         public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue)
-        {
-            return _Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        }
+        public static string GetString(string key, string defaultValue) { return _Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 
         public static bool HasKey(string key) { return _Values.ContainsKey(key); }
         public static void DeleteKey(string key) { _Dirty |= _Values.Remove(key); }
@@ -132,14 +126,16 @@ namespace UnityEngine
         public static void Save()
         {
             if (!_Dirty || _Path == null) return;
-            File.WriteAllText(_Path, JsonSerializer.Serialize(_Values));
+            File.WriteAllText(_Path, JsonSerializer.Serialize(_Values.ToDictionary(p => p.Key,
+                p => new[] { p.Value is int ? "int" : p.Value is float ? "float" : "string", Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
             _Dirty = false;
         }
 
         /// <summary>Host side: every saved key with its value, sorted by key.</summary>
         public static IEnumerable<KeyValuePair<string, string>> All()
         {
-            return _Values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => new KeyValuePair<string, string>(p.Key, p.Value.ToString()));
+            return _Values.OrderBy(p => p.Key, StringComparer.Ordinal)
+                .Select(p => new KeyValuePair<string, string>(p.Key, Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
         }
     }
 
