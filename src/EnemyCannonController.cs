@@ -305,9 +305,8 @@ public class EnemyCannonController : MonoBehaviour {
         {
             if (_EnemyOnRightSide)
             {
-                // The loop runs from 1 while i < cannonAmount, so CannonR1 to
-                // CannonR(cannonAmount-1) fire and an amount of 1 fires nothing.
-                for (int i = 1; i < cannonAmount; i++)
+                // Every cannon fires, CannonR1 to CannonR(cannonAmount).
+                for (int i = 1; i <= cannonAmount; i++)
                 {
                     if (_EnemyScript._EnemyDie == false)
                     {
@@ -340,7 +339,7 @@ public class EnemyCannonController : MonoBehaviour {
         {
             if (_EnemyOnLeftSide)
             {
-                for (int i = 1; i < cannonAmount; i++)
+                for (int i = 1; i <= cannonAmount; i++)
                 {
                     if (_EnemyScript._EnemyDie == false)
                     {

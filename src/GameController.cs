@@ -809,7 +809,7 @@ public class GameController : MonoBehaviour {
 			&& PlayerPrefs.GetInt("CurrentStage") < 16) {
 			PlayerData.Instance.SaveInt("CurrentStage", PlayerPrefs.GetInt("CurrentStage") + 1);
 			Campaign._StageUnlock = PlayerPrefs.GetInt ("CurrentStage");
-		} else if (isWin == true && PlayerPrefs.GetInt("CurrentStage") < PlayerPrefs.GetInt("PlayingStage")) {
+		} else if (isWin == true && PlayerPrefs.GetInt("PlayingStage") < PlayerPrefs.GetInt("CurrentStage")) {
 			Campaign._StageUnlock = -1;
 		}
 		PlayerData.Instance.SaveAllData ();

@@ -94,6 +94,7 @@ public class LevelSystem : MonoBehaviour
 
             _CurrentEXPTemp += currentEXP;
             PlayerData.Instance.IncreasePlayerExperience(Mathf.CeilToInt(currentEXP));
+            // The bar keeps the full target until FixedUpdate shows the level-up and reloads EXP.
             _WaitLevelUp = true;
         }
         else
@@ -101,9 +102,9 @@ public class LevelSystem : MonoBehaviour
             _CurrentEXPTemp += _LeftEXPTemp;
             PlayerData.Instance.IncreasePlayerExperience(Mathf.CeilToInt(EXP));
             _WaitLevelUp = false;
+            // Reloading from PlayerData replaces the local sum made above.
+            UpdateCurrentEXP();
         }
-        // Reloading from PlayerData replaces the local sums made above.
-        UpdateCurrentEXP();
     }
 
     IEnumerator ShowLevelUpPanel()

@@ -17,9 +17,8 @@ public class ObstacleGenerator : MonoBehaviour
     private int _HealthBarrelType;
     void Awake()
     {
-        // Reads "PlayingState", while the spawn checks read "PlayingStage"; this value only
-        // changes shark delays.
-        _PlayingStage = PlayerPrefs.GetInt("PlayingState");
+        // The stage only changes shark delays here; the spawn checks read it again themselves.
+        _PlayingStage = PlayerPrefs.GetInt("PlayingStage");
         _Player = GameObject.Find("Player");
         _BombGenerateDelay = new WaitForSeconds(30f);
         _PowerupGenerateDelay = new WaitForSeconds(30f);

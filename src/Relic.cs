@@ -13,12 +13,12 @@ public class Relic : MonoBehaviour
     private bool _Collected;
 
     /// <summary>
-    /// The relic is destroyed unless both campaign and wanted flags are true. A relic that has
-    /// already been collected is removed too.
+    /// The relic is destroyed outside campaign and wanted mode. A relic that has already been
+    /// collected is removed too.
     /// </summary>
     void Awake()
     {
-        if(!GameController._CampaignMode || !GameController._WantedMode)
+        if(!GameController._CampaignMode && !GameController._WantedMode)
         {
             Destroy(gameObject);
         }       

@@ -47,7 +47,9 @@ namespace GameHost
                     if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
                         || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
                         return "usage: press X Y";
-                    Engine.PressMouse(new Vector3(x, y, 0), false);
+                    // A press while the mouse is held drags it there.
+                    if (Input.GetMouseButton(0)) Engine.MoveMouse(new Vector3(x, y, 0));
+                    else Engine.PressMouse(new Vector3(x, y, 0), false);
                     return Frame();
                 case "release": Engine.ReleaseMouse(); return Frame();
                 case "wait":

@@ -10,6 +10,8 @@ namespace GameHost.Scenes
             ResourcePrefabs.Register();
             Engine.RegisterScene("Title", Title.Build);
             Engine.RegisterScene("Mainmenu", Mainmenu.Build);
+            Map.Register();
+            Engine.RegisterScene("Treasure", Treasure.Build);
         }
     }
 }

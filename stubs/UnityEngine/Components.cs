@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        internal Dictionary<string, object> _Parameters = new Dictionary<string, object>();
+        [NonSerialized] internal Dictionary<string, object> _Parameters = new Dictionary<string, object>();
         internal string _State = "";
 
         public string CurrentState { get { return _State; } }

@@ -93,6 +93,14 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public const int DefaultRaycastLayers = ~(1 << 2);
         private static HashSet<(Collider, Collider)> _Contacts = new HashSet<(Collider, Collider)>();
+        private static readonly HashSet<(int, int)> _IgnoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The project's layer collision matrix: pairs of these layers never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { _IgnoredLayers.Add((layer1, layer2)); _IgnoredLayers.Add((layer2, layer1)); }
+            else { _IgnoredLayers.Remove((layer1, layer2)); _IgnoredLayers.Remove((layer2, layer1)); }
+        }
 
         internal static void Reset() { _Contacts = new HashSet<(Collider, Collider)>(); }
 
@@ -121,6 +129,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     if ((bodies[i] == null && bodies[j] == null) || bodies[i] == (object)bodies[j]) continue;
+                    if (_IgnoredLayers.Contains((live[i].gameObject.layer, live[j].gameObject.layer))) continue;
                     if (!Overlap(live[i], live[j])) continue;
                     var pair = (live[i], live[j]);
                     now.Add(pair);
