@@ -99,9 +99,10 @@ public class MapJobTests
         play.Do("click Pause Button", "click Controls Option Button 2", "click Resume Button");
         Assert.Equal(2, PlayerPrefs.GetInt("ControlsType"));
         Assert.Contains("Moving Button Left", play.Show());
-        float x = Player().transform.position.x;
+        Transform target = GameObject.Find("Player Target").transform;
+        float x = target.position.x;
         play.Do("down Moving Button Left", "wait 3", "up Moving Button Left");
-        Assert.True(Player().transform.position.x < x - 5);
+        Assert.True(target.position.x < x - 5);
     }
 
     [Fact]
@@ -121,7 +122,7 @@ public class MapJobTests
     public void J22_OwnedSpecialItemsShowSkillButtonsThatWork()
     {
         using Play play = Stage(1, "SpecialItem001", 1, "SpecialItem003", 1);
-        string screen = play.Show();
+        string screen = play.Do("wait 5", "show");
         Assert.Contains("Skill Button 1", screen);
         Assert.DoesNotContain("Skill Button 2", screen);
         play.Do("click Skill Button 1");

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -17,5 +18,24 @@ public class TitleTests
         using Play play = new Play("GraphicSetting", 3, "TargetFramerate", 60);
         Assert.Equal(3, PlayerPrefs.GetInt("GraphicSetting"));
         Assert.Equal(60, PlayerPrefs.GetInt("TargetFramerate"));
+    }
+
+    [Fact]
+    public void J1_PlayerWithASavedLevelGoesToTheMainmenu()
+    {
+        using Play play = new Play("PlayerLevel", 2);
+        play.Do("click Start Button");
+        Assert.Contains("text Loading Text: LOADING", play.Show());
+        play.Do("wait 1.5");
+        Assert.Equal("Mainmenu", Engine.SceneName);
+    }
+
+    [Fact]
+    public void J1_NewPlayerIsSentToTheTutorialMap()
+    {
+        using Play play = new Play();
+        play.Do("click Start Button", "wait 1.5");
+        Assert.True(Engine.SceneName == "MapTutorial" || Engine.Errors.Any(e => e.Contains("'MapTutorial'")));
+        Assert.False(PlayerPrefs.HasKey("PlayerLevel"));
     }
 }

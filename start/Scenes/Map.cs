@@ -29,8 +29,8 @@ namespace GameHost.Scenes
 
         public static string SceneName(int stage) { return "Map" + stage.ToString("000"); }
 
-        /// <summary>Builds the map of that stage; the mode comes from the saved "PlayingMode".</summary>
-        public static void Build(int stage)
+        /// <summary>Builds the map of that stage; the mode comes from the saved "PlayingMode". A route replaces the stage's own (the tutorial).</summary>
+        public static void Build(int stage, System.Action route = null)
         {
             Physics.IgnoreLayerCollision(EnemyBulletLayer, EnemyLayer);
             Physics.IgnoreLayerCollision(EnemyBulletLayer, PlayerBulletLayer);
@@ -47,7 +47,7 @@ namespace GameHost.Scenes
             GameObject controller = BuildController(ui, playerScript, moving, pause, cameraParent);
             BuildLines(gameArea);
             BuildSea();
-            PlaceRoute(stage);
+            if (route != null) route(); else PlaceRoute(stage);
             EnemyManager enemyManager = BuildEnemyManager(stage, gameArea, pause);
             BuildGameController(game, stage, ui, player, mainCamera, enemyManager, pause);
             B.Set(enemyManager, "_GameControllerScript", game);
@@ -55,6 +55,7 @@ namespace GameHost.Scenes
             BuildStoryPanel();
             HideCanvasController hide = B.Add<HideCanvasController>(Go("Hide Canvas Controller"), "_CanvasToHide", new[] { ui, controller });
             B.Button("Hide Canvas Button", null, hide, "SwitchCanvasAlpha");
+            MapModes.Build(game, pause);
         }
 
         // ---- small helpers ----
@@ -385,7 +386,7 @@ namespace GameHost.Scenes
 
         // ---- route ----
 
-        private static GameObject Line(string name, float z, bool bossLine)
+        public static GameObject Line(string name, float z, bool bossLine)
         {
             GameObject line = At(name, null, 0, 0, z);
             line.AddComponent<AudioSource>();
@@ -434,7 +435,7 @@ namespace GameHost.Scenes
             Line("Finish Line", FinishLineZ, false);
         }
 
-        private static void Pickup(GameObject go, float x, float z)
+        public static void Pickup(GameObject go, float x, float z)
         {
             go.transform.position = new Vector3(x, 0, z);
             Box(go, new Vector3(8, 8, 8));

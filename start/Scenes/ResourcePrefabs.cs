@@ -31,7 +31,7 @@ namespace GameHost.Scenes
             return Build.Prefab(() =>
             {
                 GameObject go = Build.Go(name);
-                go.AddComponent<MeshRenderer>();
+                go.AddComponent<MeshRenderer>().material = new Material(name);
                 return go;
             });
         }

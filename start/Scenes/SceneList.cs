@@ -11,6 +11,7 @@ namespace GameHost.Scenes
             Engine.RegisterScene("Title", Title.Build);
             Engine.RegisterScene("Mainmenu", Mainmenu.Build);
             Map.Register();
+            Engine.RegisterScene("MapTutorial", MapTutorial.Build);
             Engine.RegisterScene("Treasure", Treasure.Build);
         }
     }
