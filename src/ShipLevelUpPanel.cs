@@ -59,10 +59,9 @@ public class ShipLevelUpPanel : MonoBehaviour
 	{
 		if (_PartsAmountIsLerp == true && _CurrentPartShowing != _NewPartsAmount) 
 		{
-			// Ceil keeps the count moving; without it, a 5% step below 1 would truncate to no
-			// change. Example: from 120 toward 100, Lerp gives 119, and the count keeps falling
-			// each tick until it equals 100.
-			_CurrentPartShowing = (int)Mathf.Ceil(Mathf.Lerp (_CurrentPartShowing, _NewPartsAmount, 0.05f));
+			// The count only falls (parts are spent), so Floor keeps it moving when a 5% step is
+			// below 1. Example: from 10 toward 0, Lerp gives 9.5, shown as 9, and so on down to 0.
+			_CurrentPartShowing = (int)Mathf.Floor(Mathf.Lerp (_CurrentPartShowing, _NewPartsAmount, 0.05f));
 			_PartsText.text = _CurrentPartShowing.ToString ();
 		}
 	}

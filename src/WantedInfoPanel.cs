@@ -74,11 +74,8 @@ public class WantedInfoPanel : MonoBehaviour {
     }
 
     private void UpdateStartButton (float progress) {
-        // The button is only ever disabled here and never re-enabled, so once a finished bounty is
-        // viewed it stays disabled for other stages opened in the same panel.
-        if (progress >= 100) {
-            _WantedStartButton.interactable = false;
-        }
+        // A finished bounty (100%) cannot be started again; any other opened stage can.
+        _WantedStartButton.interactable = progress < 100;
     }
 
     private void RewardCalculate (int stage) {

@@ -243,6 +243,7 @@ namespace GameHost.Scenes
 
         private static void BuildSurvival(GameObject canvas, UI ui, AudioSource audio)
         {
+            GameObject menu = GameObject.Find("Mainmenu Panel") ?? canvas;
             GameObject panel = Panel("Survival Panel", canvas);
             panel.AddComponent<CanvasGroup>();
 
@@ -258,7 +259,8 @@ namespace GameHost.Scenes
                 "_MissionProgressKeyName", "SurvivalMissionProgress", "_MissionReceivedKeyName", "SurvivalMissionReceived",
                 "_MissionTypeKeyName", "SurvivalMissionType", "_LastActiveDateTimeKeyName", "SurvivalMissionLastActiveDate", "_DayToReset", 1,
                 "_AudioSource", audio, "_ReceiveRewardSFX", new AudioClip("receive"));
-            Scenes.Build.Set(missionSystem, "_MissionPanel", Enumerable.Range(0, _MissionSlots + 1).Select(i =>
+            Scenes.Build.Set(missionSystem, "_MissionPanel", Enumerable.Range(0, _MissionSlots + 1).Select(i => i == 0 ? null : MissionSlot(i)).ToArray());
+            MissionPanel MissionSlot(int i)
             {
                 GameObject slot = Scenes.Build.Go("Mission Slot (" + i + ")", board);
                 Button receive = Scenes.Build.Button("Mission Receive Button (" + i + ")", slot, missionSystem, "ReceiveReward", i);
@@ -274,7 +276,7 @@ namespace GameHost.Scenes
                     _RewardAmountText = Scenes.Build.Text("Mission Reward Text (" + i + ")", slot),
                     _ReceiveButton = receive, _ReceiveText = Scenes.Build.Text("Mission Receive Text (" + i + ")", receive.gameObject)
                 };
-            }).ToArray());
+            }
 
             GameObject shop = Scenes.Build.Go("Powerup Board", panel);
             PowerupSystem powerups = Scenes.Build.Add<PowerupSystem>(shop, "_PowerupData", Enumerable.Range(0, _Powerups.Length).Select(i => new PowerupData
@@ -303,7 +305,7 @@ namespace GameHost.Scenes
             Scenes.Build.Button("Add Entry Button", entryBoard, entries, "ShowRefillEntryPanel");
 
             SurvivalManager survival = Scenes.Build.Add<SurvivalManager>(panel, "_UI", ui, "_PowerUpSystem", powerups, "_MissionSystem", missionSystem,
-                "_EntrySystem", entries, "_SurvivalLockLabel", Scenes.Build.Text("Survival Lock Label", canvas, "UNLOCK AT STAGE 7").gameObject,
+                "_EntrySystem", entries, "_SurvivalLockLabel", Scenes.Build.Text("Survival Lock Label", menu, "UNLOCK AT STAGE 7").gameObject,
                 "_SurvivalHighScoreText", Scenes.Build.Text("Survival Highscore Text", panel), "_EntryOwnedText", entryText,
                 "_LastSaveText", Scenes.Build.Text("Last Save Text", panel), "_StartText", Scenes.Build.Text("Survival Start Text", panel));
             Button start = Scenes.Build.Button("Survival Start Button", panel, entries, "StartButtonOnClick");
@@ -311,7 +313,7 @@ namespace GameHost.Scenes
             Scenes.Build.Set(survival, "_StartButton", start);
             Scenes.Build.Set(entries, "_StartButton", start);
 
-            Button open = Scenes.Build.Button("Survival Button", canvas, ui, "ChangePanel", "Survival Panel");
+            Button open = Scenes.Build.Button("Survival Button", menu, ui, "ChangePanel", "Survival Panel");
             open.onClick.AddPersistentListener(survival, "LoadSurvivalSystem");
             open.onClick.AddPersistentListener(powerups, "LoadPowerupSystem");
             open.onClick.AddPersistentListener(entries, "StartEntrySystem");

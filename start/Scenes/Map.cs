@@ -15,7 +15,7 @@ namespace GameHost.Scenes
     /// </summary>
     public static class Map
     {
-        public const float SailSpeed = 20f, BossLineZ = 200f, FinishLineZ = 1000f;
+        public const float SailSpeed = 8f, BossLineZ = 150f, FinishLineZ = 600f, EnemySpeed = 30f;
         public const int EnemyLayer = 19, EnemyBulletLayer = 17, PlayerBulletLayer = 16;
 
         public static void Register()
@@ -497,7 +497,7 @@ namespace GameHost.Scenes
             enemy.layer = EnemyLayer;
             Body(enemy, true);
             Box(enemy, new Vector3(15, 25, 35), false, new Vector3(0, 12, 0));
-            enemy.AddComponent<NavMeshAgent>();
+            enemy.AddComponent<NavMeshAgent>().speed = EnemySpeed;
             GameObject ship = Go("Enemy Ship", enemy);
             ship.AddComponent<Animator>();
             B.Add<EnemyShipManager>(ship, "_Enemy", enemy, "_ShipType", shipType);

@@ -7,42 +7,42 @@ namespace GameHost.Scenes
     /// <summary>
     /// "MapTutorial": the campaign map with the tutorial route (the enemies, barrels, crates and
     /// chest that WorldObjectDetector finds by name, each with a model to be seen), the focus image
-    /// prefab, the "Tutorial Panel" and the controls choice that resumes the game.
+    /// prefab, the "Tutorial Panel" and the confirm button of the controls choice, which resumes the game.
     /// </summary>
     public static class MapTutorial
     {
-        public const float BossLineZ = 300f;
+        public const float FirstPromptZ = 200f, PromptSpacing = 40f, BossLineZ = 320f, FinishLineZ = 500f;
 
         public static void Build()
         {
             Map.Build(0, PlaceRoute);
+            MapModes.Sail(MapModes.SailSpeed);
             GameObject ui = GameObject.Find("UI");
             GameController game = ui.GetComponent<GameController>();
             GameObject focus = FocusImage();
             B.Set(ui.GetComponent<WorldObjectDetector>(), "_FocusImage", focus);
-            for (int i = 1; i <= 2; i++)
-                GameObject.Find("Controls Selection Option Button " + i).GetComponent<Button>().onClick.AddPersistentListener(game, "HideControlsSelectionPanel");
+            B.Button("Controls Selection Confirm Button", GameObject.Find("Controls Selection Panel"), game, "HideControlsSelectionPanel");
             BuildTutorialPanel(focus);
         }
 
         private static void PlaceRoute()
         {
             void Seen(GameObject go) { Map.Go("Model", go).AddComponent<MeshRenderer>(); }
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject enemy = Map.EnemyShip("Enemy Wave Type (Nav)", 1, 1);
+                enemy.transform.position = new Vector3(i == 0 ? -40 : 40, 0, FirstPromptZ + 150 * i);
+                enemy.GetComponent<EnemyMoving>()._IdleType = true;
+            }
             string[] pickups = { "Health Barrel Size S", "Cannon Powerup Crate", "Bomb Crate", "Chest Size S", "Health Barrel Size M", "Health Barrel Size L" };
             for (int i = 0; i < pickups.Length; i++)
             {
                 GameObject pickup = Map.Go(pickups[i]);
-                Map.Pickup(pickup, i % 2 == 0 ? -20 : 20, 120 + 60 * i);
+                Map.Pickup(pickup, i % 2 == 0 ? -20 : 20, FirstPromptZ + PromptSpacing * (i + 1));
                 Seen(pickup);
             }
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject enemy = Map.EnemyShip("Enemy Wave Type (Nav)", 1, 1);
-                enemy.transform.position = new Vector3(i == 0 ? -40 : 40, 0, 90 + 120 * i);
-                enemy.GetComponent<EnemyMoving>()._IdleType = true;
-            }
             Map.Line("Boss Line", BossLineZ, true);
-            Map.Line("Finish Line", Map.FinishLineZ, false);
+            Map.Line("Finish Line", FinishLineZ, false);
         }
 
         /// <summary>The prompt over a tutorial object: tapping it resumes the game, plays its lines and removes it.</summary>
