@@ -89,9 +89,9 @@ public class ShipLevelUpPanel : MonoBehaviour
 			if (_ShipDatascript._AbilitySlot[_CheckAbilitySlot] != 0)
 			{
 				_AbilityUnlockPanel.GetComponent<CanvasGroup>().alpha = 1;
-				// The description is looked up by slot index, not by the ability id stored in that
-				// slot as Shipyard.LoadAbility does.
-				_AbilityUnlockText.text = Database.Instance._AbilityDescription[_CheckAbilitySlot];
+				// The description is looked up by the ability id stored in the slot, as
+				// Shipyard.LoadAbility does.
+				_AbilityUnlockText.text = Database.Instance._AbilityDescription[_ShipDatascript._AbilitySlot[_CheckAbilitySlot]];
 				// Ability ids above 11 are legendary, 7 to 11 are mystery, and 1 to 6 are normal;
 				// Shipyard.LoadAbility uses the same bands.
 				if (_ShipDatascript._AbilitySlot[_CheckAbilitySlot] > 11)

@@ -80,6 +80,17 @@ public class MainmenuPanelsTests
         Assert.DoesNotContain(Engine.SceneObjects(), o => o.GetComponent<ShipLevelUpPanel>() != null);
     }
 
+    [Theory]
+    [InlineData(5, 1f, "HP +25%")]
+    [InlineData(2, 0f, "")]
+    public void J9_LevelUpPanelNamesTheAbilityOfTheShipInItsSlot(int level, float shown, string ability)
+    {
+        using Play play = Menu("ShipInUse", 102, "ShipLevel102", level, "ShipParttier1", 50, "PlayerGold", 1000);
+        play.Do("click Shipyard Button", "wait 1", "click Level Up Button");
+        Assert.Equal(shown, Find<CanvasGroup>("Ability Unlock Panel").alpha);
+        Assert.Equal(ability, Find<Text>("Ability Unlock Text").text);
+    }
+
     [Fact]
     public void J9_OnlyOwnedShipsAreBrowsedFromTheShipInUse()
     {
@@ -328,16 +339,16 @@ public class MainmenuPanelsTests
     [Fact]
     public void J14_PowerupsAreBoughtRefundedAndRefundedOnTheNextVisit()
     {
-        using Play play = Menu("CurrentStage", 7, "PlayerGold", 1000, "PowerupSelected2", 1);
+        using Play play = Menu("CurrentStage", 7, "PlayerGold", 600, "PowerupSelected2", 1);
         Assert.Contains("text Powerup Price Text (1): USE", play.Do("click Survival Button", "wait 1", "click Powerup Button (1)", "show"));
-        Assert.Equal(1300, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(900, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Equal(0, PlayerPrefs.GetInt("PowerupSelected2"));
         Assert.Equal(1, PlayerPrefs.GetInt("PowerupSelected1"));
 
         Assert.Contains("text Powerup Price Text (3): 1200", play.Do("click Powerup Button (3)", "show"));
-        Assert.Equal(1300, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(900, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Contains("text Powerup Price Text (1): 500", play.Do("click Powerup Button (1)", "show"));
-        Assert.Equal(1800, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(1400, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Equal(0, PlayerPrefs.GetInt("PowerupSelected1"));
     }
 
@@ -379,7 +390,7 @@ public class MainmenuPanelsTests
         Assert.Equal("Mainmenu", Engine.SceneName);
         Assert.Equal("Jack", PlayerPrefs.GetString("PlayerName"));
         Assert.Equal(new[] { 4321, 65, 7, 1, 9999, 9 },
-            new[] { "PlayerGold", "PlayerDiamond", "ShipLevel205", "Relic10", "ScoreStage3", "CurrentQuestType1" }.Select(PlayerPrefs.GetInt));
+            new[] { "PlayerGold", "PlayerDiamond", "ShipLevel205", "Relic10", "ScoreStage3", "CurrentQuestType1" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Contains("text Player Gold Text: 4321", play.Do("wait 2", "show"));
         Assert.Empty(Engine.Errors);
     }

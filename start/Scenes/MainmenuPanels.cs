@@ -35,17 +35,13 @@ namespace GameHost.Scenes
             AudioSource audio = Scenes.Build.Add<AudioSource>(Scenes.Build.Go("Audio Source"));
             BuildShipyard(canvas);
             BuildStore(canvas, ui);
-            BuildQuests(canvas, audio);
+            BuildQuests(canvas);
             BuildCampaign(canvas, ui, navigator);
             BuildSurvival(canvas, ui, audio);
             BuildData(canvas);
         }
 
-        private static T Core<T>() where T : Component
-        {
-            return Engine.SceneObjects().Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null)
-                ?? throw new System.InvalidOperationException("Mainmenu has no " + typeof(T).Name + " yet");
-        }
+        private static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
         private static GameObject Panel(string name, GameObject parent)
         {
@@ -61,11 +57,6 @@ namespace GameHost.Scenes
             Scenes.Build.Add<CanvasGroup>(panel, "interactable", false, "blocksRaycasts", false).alpha = 0f;
             panel.AddComponent<Fade>();
             return panel;
-        }
-
-        private static Text[] Texts(string name, GameObject parent, int count, int from = 0)
-        {
-            return Enumerable.Range(0, count).Select(i => i < from ? null : Scenes.Build.Text(name + " (" + i + ")", parent)).ToArray();
         }
 
         private static Image[] Images(string name, GameObject parent, int count, int from = 0)
@@ -133,8 +124,8 @@ namespace GameHost.Scenes
 
         private static void BuildStore(GameObject canvas, UI ui)
         {
-            RewardManager rewards = Core<RewardManager>();
-            TopPanel top = Core<TopPanel>();
+            RewardManager rewards = Find<RewardManager>("Reward Manager");
+            TopPanel top = Find<TopPanel>("Top Panel");
             GameObject alert = GameObject.Find("Alert Panel");
             GameObject store = Panel("Store Panel", canvas);
             GameObject category = Scenes.Build.Go("Category market Panel", store);
@@ -168,7 +159,7 @@ namespace GameHost.Scenes
             Item("Diamond Pack Button", Panel("Diamond market Panel", store), 1, 5000, 0, 10);
         }
 
-        private static void BuildQuests(GameObject canvas, AudioSource audio)
+        private static void BuildQuests(GameObject canvas)
         {
             GameObject alert = Scenes.Build.Go("Quest Alert Panel", canvas);
             alert.AddComponent<CanvasGroup>().alpha = 0f;
@@ -236,14 +227,14 @@ namespace GameHost.Scenes
                 Button stage = Scenes.Build.Button("Stage Button " + i, map, stageInfo, "CallStageInfoPanel", i);
                 stage.transform.localPosition = new Vector3(i * 300f, (i % 2) * 200f, 0f);
                 Scenes.Build.Button("Wanted Button " + i, map, wanted, "CallWantedInfoPanel", i).transform.localPosition = new Vector3(i * 300f, -300f, 0f);
-                if (navigator != null) stage.onClick.AddPersistentListener(navigator, "ShowNextFocus", stage.gameObject);
+                stage.onClick.AddPersistentListener(navigator, "ShowNextFocus", stage.gameObject);
             }
-            if (navigator != null) start.onClick.AddPersistentListener(navigator, "ShowNextFocus", start.gameObject);
+            start.onClick.AddPersistentListener(navigator, "ShowNextFocus", start.gameObject);
         }
 
         private static void BuildSurvival(GameObject canvas, UI ui, AudioSource audio)
         {
-            GameObject menu = GameObject.Find("Mainmenu Panel") ?? canvas;
+            GameObject menu = GameObject.Find("Mainmenu Panel");
             GameObject panel = Panel("Survival Panel", canvas);
             panel.AddComponent<CanvasGroup>();
 
@@ -325,7 +316,7 @@ namespace GameHost.Scenes
             GameObject server = FadePanel("Server Connection Panel", canvas);
             Scenes.Build.Text("Server Connection Text", server);
             Scenes.Build.Go("Player Data Encoding").AddComponent<PlayerDataEncoding>();
-            PlayerData data = Core<PlayerData>();
+            PlayerData data = Find<PlayerData>("Player Data");
             GameObject maintenance = Scenes.Build.Go("Maintenance Panel", canvas);
             Scenes.Build.Button("Leaderboard Button", maintenance, data, "PostTotalScoreToLeaderboard");
             Scenes.Build.Button("Reset Data Button", maintenance, data, "ResetAllData");

@@ -6,17 +6,19 @@ namespace GameHost.Scenes
 {
     /// <summary>
     /// "MapTutorial": the campaign map with the tutorial route (the enemies, barrels, crates and
-    /// chest that WorldObjectDetector finds by name, each with a model to be seen), the focus image
+    /// chest that WorldObjectDetector finds by name, each with a model to be seen, and the boss
+    /// coming in ahead of the ship, in sight), the focus image
     /// prefab, the "Tutorial Panel" and the confirm button of the controls choice, which resumes the game.
     /// </summary>
     public static class MapTutorial
     {
-        public const float FirstPromptZ = 200f, PromptSpacing = 40f, BossLineZ = 320f, FinishLineZ = 500f;
+        public const float FirstPromptZ = 190f, PromptSpacing = 30f, BossLineZ = 300f, FinishLineZ = 560f;
 
         public static void Build()
         {
             Map.Build(0, PlaceRoute);
             MapModes.Sail(MapModes.SailSpeed);
+            for (int i = 1; i <= 9; i++) GameObject.Find("Generate Point " + i).transform.localPosition = new Vector3(15 * i - 75, 0, 180 + 5 * i);
             GameObject ui = GameObject.Find("UI");
             GameController game = ui.GetComponent<GameController>();
             GameObject focus = FocusImage();
@@ -31,14 +33,14 @@ namespace GameHost.Scenes
             for (int i = 0; i < 2; i++)
             {
                 GameObject enemy = Map.EnemyShip("Enemy Wave Type (Nav)", 1, 1);
-                enemy.transform.position = new Vector3(i == 0 ? -40 : 40, 0, FirstPromptZ + 150 * i);
+                enemy.transform.position = new Vector3(45, 0, FirstPromptZ + PromptSpacing * i);
                 enemy.GetComponent<EnemyMoving>()._IdleType = true;
             }
             string[] pickups = { "Health Barrel Size S", "Cannon Powerup Crate", "Bomb Crate", "Chest Size S", "Health Barrel Size M", "Health Barrel Size L" };
             for (int i = 0; i < pickups.Length; i++)
             {
                 GameObject pickup = Map.Go(pickups[i]);
-                Map.Pickup(pickup, i % 2 == 0 ? -20 : 20, FirstPromptZ + PromptSpacing * (i + 1));
+                Map.Pickup(pickup, -20, FirstPromptZ + PromptSpacing * (i + 2));
                 Seen(pickup);
             }
             Map.Line("Boss Line", BossLineZ, true);
