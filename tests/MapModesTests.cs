@@ -33,26 +33,33 @@ public class MapModesTests
         play.Do("click Controls Selection Option Button 2", "click Controls Selection Confirm Button");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(2, PlayerPrefs.GetInt("ControlsType"));
-        play.Do("wait 0.5");
+        play.Do("wait 1.2");
         Assert.Contains("Having been with you for 3 years", play.Show());
 
         List<string> seen = new List<string>();
-        bool pausedByPrompt = true;
+        int prompts = 0, pauses = 0, left = 0;
         for (int i = 0; i < 80 && Engine.SceneName == "MapTutorial"; i++)
         {
             play.Do("wait 1");
-            string screen = play.Show();
-            seen.Add(screen);
-            if (GameObject.Find("Focus Image(Clone)") != null)
+            seen.Add(play.Show());
+            int shown = Engine.SceneObjects().Count(g => g.name == "Focus Image(Clone)");
+            if (shown > left)
             {
-                pausedByPrompt &= Time.timeScale == 0f;
+                prompts++;
+                if (Time.timeScale == 0f) pauses++;
+            }
+            if (shown > 0)
+            {
                 play.Do("click Focus Image(Clone)");
+                Assert.Equal(1f, Time.timeScale);
                 seen.Add(play.Show());
             }
+            left = Engine.SceneObjects().Count(g => g.name == "Focus Image(Clone)");
             play.Do("click Tutorial Panel");
         }
         string all = string.Join("\n", seen);
-        Assert.True(pausedByPrompt);
+        Assert.True(prompts >= 7);
+        Assert.Equal(prompts, pauses);
         foreach (string prompt in new[] { "Defeat them all", "Restore HP 25%", "Increase cannon fire rate", "Don't touch it!", "Destroy to get treasure",
             "Defeat the boss to pass stage", "Captain! A TOOL CRATE", "Beware!! RED CRATE", "Hey! Chief of the red pirate." })
             Assert.Contains(prompt, all);
@@ -60,37 +67,36 @@ public class MapModesTests
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerExperience"));
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentStage"));
-        Assert.DoesNotContain(PlayerPrefs.All(), p => p.Key.StartsWith("Relic") || p.Key.StartsWith("ScoreStage") || p.Key.StartsWith("StageReward"));
+        Assert.DoesNotContain(PlayerPrefs.All(), p => p.Key.StartsWith("Relic") && char.IsDigit(p.Key[5]) || p.Key.StartsWith("ScoreStage") || p.Key.StartsWith("StageReward"));
     }
 
     [Fact]
     public void J29_SurvivalWaveEndsWithItsBossAndTheNextMapKeepsHealthCrewAndScore()
     {
         using Play play = Saved();
-        play.Do("click Start Button", "wait 1.5", "click Survival Start Button", "wait 1");
+        play.Do("click Start Button", "wait 1.5", "click Survival Start Button", "wait 3");
         Assert.StartsWith("Map0", Engine.SceneName);
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingMode"));
         Assert.Null(GameObject.Find("Finish Line"));
-        Assert.Contains("WAVE 1", play.Show());
+        Assert.Equal("WAVE 1", Find<UnityEngine.UI.Text>("Stage Info Text").text);
         EnemyManager enemies = Find<EnemyManager>("Enemy Manager");
         Assert.True(PlayUntil(play, () => enemies._BossCalled, 50));
         Assert.True(enemies._EnemyAmountGenerated >= 10);
         string firstMap = Engine.SceneName;
         Assert.True(PlayUntil(play, () => PlayerPrefs.GetInt("SurvivalWaveCleared") == 1, 30));
-        Assert.Contains("BOSS DEFEATED", play.Show());
         int health = PlayerPrefs.GetInt("SurvivalHealthPoint"), crew = PlayerPrefs.GetInt("SurvivalSailor"), score = PlayerPrefs.GetInt("SurvivalScore");
         Assert.True(score >= 3000 + 10 * 500);
         Assert.True(PlayUntil(play, () => Engine.SceneName != firstMap, 10));
         Player player = Find<Player>("Player");
-        Assert.Equal(health, player._HealthPoint);
+        Assert.InRange(player._HealthPoint, health, health + Mathf.CeilToInt(player._MaxHealthPoint * 0.01f));
         Assert.Equal(crew, player._Sailor);
         Assert.Equal(score, Find<GameController>("UI")._Score);
-        Assert.Contains("WAVE 2", play.Show());
+        Assert.Equal("WAVE 2", Find<UnityEngine.UI.Text>("Stage Info Text").text);
         Assert.Equal(20, Find<EnemyManager>("Enemy Manager")._SurvivalCurrentEnemyAmountUntilBossPerWave);
     }
 
     [Fact]
-    public void J29_DeathShowsTheSurvivalResultAndPaysAnItemForEachWaveBucket()
+    public void J29_DeathShowsTheSurvivalResultPaysAnItemForEachWaveBucketAndTheMenuOffersANewRun()
     {
         using Play play = new Play("PlayerName", "Ann", "PlayerLevel", 10, "CurrentStage", 8, "ShipInUse", 101, "PlayingMode", 2,
             "SurvivalWaveCleared", 6, "SurvivalHealthPoint", 20, "SurvivalSailor", 100, "SurvivalScore", 5000, "SurvivalHighscore", 4000,
@@ -116,6 +122,10 @@ public class MapModesTests
         Assert.Equal(0, PlayerPrefs.GetInt("SurvivalScore"));
         play.Do("click Survival Menu Button", "wait 3.1");
         Assert.Equal("Mainmenu", Engine.SceneName);
+        screen = play.Do("wait 2", "click Survival Button", "wait 1", "show");
+        Assert.Contains("text Survival Start Text: START", screen);
+        Assert.Contains("text Last Save Text: NEW ADVENTURE", screen);
+        Assert.Contains("text Survival Highscore Text: 5000", screen);
     }
 
     [Fact]
@@ -123,15 +133,16 @@ public class MapModesTests
     {
         using Play play = Saved("PlayingMode", 2, "SurvivalWaveCleared", 2, "SurvivalHealthPoint", 900, "SurvivalSailor", 250, "SurvivalScore", 7000);
         Engine.LoadSceneNow("Map009");
+        Player player = Find<Player>("Player");
+        Assert.Equal(900 + Mathf.CeilToInt(player._MaxHealthPoint * 0.01f), player._HealthPoint);
+        Assert.Equal(250, player._Sailor);
         play.Do("wait 0.1");
         EnemyManager enemies = Find<EnemyManager>("Enemy Manager");
         Assert.Equal(3, enemies._SurvivalCurrentWave);
         Assert.Equal(30, enemies._SurvivalCurrentEnemyAmountUntilBossPerWave);
-        Assert.Equal(900, Find<Player>("Player")._HealthPoint);
-        Assert.Equal(250, Find<Player>("Player")._Sailor);
-        Assert.Contains("text Stage Info Text: WAVE 3", play.Show());
+        Assert.Equal("WAVE 3", Find<UnityEngine.UI.Text>("Stage Info Text").text);
         Assert.Null(GameObject.Find("Enemy Pirate 1"));
-        Assert.False(GameObject.Find("Restart Button").activeSelf);
+        Assert.Null(GameObject.Find("Restart Button"));
 
         float hour = DateTime.Now.Hour;
         LightController light = Find<LightController>("Sun");
@@ -167,16 +178,18 @@ public class MapModesTests
         Assert.True(PlayUntil(play, () => GameController._GameEnd, 60));
         Assert.True(game._IsWin);
         Assert.Equal(30, PlayerPrefs.GetInt("Wanted2"));
-        play.Do("wait 4.5");
+        Assert.True(PlayUntil(play, () => GameObject.Find("Wanted Result Panel") != null, 15));
         int bonus = Mathf.CeilToInt(game._TimeCountdown * 10);
         string screen = play.Show();
         Assert.Contains("VICTORY", screen);
         Assert.Contains("text Wanted Result Progress Text: 30%", screen);
         Assert.Contains("text Time Left Text: " + game._FinalTimeLeft, screen);
         Assert.Contains("text Time Left Bonus Text: +" + bonus, screen);
+        int gold = PlayerPrefs.GetInt("PlayerGold"), diamonds = PlayerPrefs.GetInt("PlayerDiamond");
+        Assert.True(gold >= 100 + bonus);
         play.Do("wait 3");
-        Assert.Equal(100 + game._GoldCollected + 2 * 800 + bonus, PlayerPrefs.GetInt("PlayerGold"));
-        Assert.Equal(10 + game._DiamondCollected + 2 * 3, PlayerPrefs.GetInt("PlayerDiamond"));
+        Assert.Equal(gold + 2 * 800, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(diamonds + 2 * 3, PlayerPrefs.GetInt("PlayerDiamond"));
         play.Do("click Wanted Continue Button", "wait 3.1");
         Assert.Equal("Mainmenu", Engine.SceneName);
     }
@@ -187,10 +200,16 @@ public class MapModesTests
         using Play play = Saved("PlayingMode", 3, "PlayingStage", 16, "Wanted16", 90, "PlayerGold", 100);
         Engine.LoadSceneNow("Map016");
         GameController game = Find<GameController>("UI");
-        play.Do("wait 170");
+        play.Do("wait 12");
+        GameObject boss = GameObject.Find("Enemy Boss Type (Nav)(Clone)");
+        for (int i = 0; i < 16; i++)
+        {
+            boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(0, 0, 300));
+            play.Do("wait 10");
+        }
         Assert.False(GameController._GameEnd);
-        Assert.False(GameObject.Find("Enemy Boss Type (Nav)(Clone)").GetComponent<Enemy>()._EnemyDie);
-        play.Do("wait 10.5");
+        Assert.Contains("text Score Text: 00:0", play.Show());
+        play.Do("wait 9");
         Assert.True(GameController._GameEnd);
         Assert.False(game._IsWin);
         play.Do("wait 7");

@@ -7,8 +7,8 @@ namespace GameHost.Scenes
     /// <summary>
     /// "MapTutorial": the campaign map with the tutorial route (the enemies, barrels, crates and
     /// chest that WorldObjectDetector finds by name, each with a model to be seen, and the boss
-    /// coming in ahead of the ship, in sight), the focus image
-    /// prefab, the "Tutorial Panel" and the confirm button of the controls choice, which resumes the game.
+    /// coming in ahead of the ship, in sight), the focus image prefab, the "Tutorial Panel" and the
+    /// confirm button of the controls choice, which resumes the game.
     /// </summary>
     public static class MapTutorial
     {
