@@ -1,12 +1,16 @@
+using System;
 using System.Linq;
 using GameHost.Scenes;
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
+using B = GameHost.Scenes.Build;
 
-/// <summary>The battle maps "Map001".."Map016" in campaign play: jobs J18-J27.</summary>
+/// <summary>The battle maps "Map001".."Map016" in campaign play: jobs J18-J27, then the rules they rest on.</summary>
 public class MapTests
 {
+    /// <summary>A seasoned captain's ship (tier 3, level 10) that beats the stage-1 boss in a few broadsides.</summary>
+    private static readonly object[] Strong = { "ShipInUse", 301, "ShipLevel301", 10 };
+
     /// <summary>A saved game that starts a campaign stage, loaded as the stage card loads it.</summary>
     private static Play Stage(int stage, params object[] more)
     {
@@ -17,32 +21,31 @@ public class MapTests
         return play;
     }
 
-    private static Player PlayerShip() { return GameObject.Find("Player").GetComponent<Player>(); }
+    private static GameObject Find(string name) { return GameObject.Find(name); }
+    private static Player Ship() { return Find("Player").GetComponent<Player>(); }
+    private static GameController Game() { return Find("UI").GetComponent<GameController>(); }
+    private static bool Talking() { return Find("Story Panel").GetComponent<DialogueManager>()._DialogueShowing; }
 
-    /// <summary>Keeps an enemy abeam the player on its left for that long, as a chasing ship would sit.</summary>
-    private static void HoldAbeam(Play play, GameObject enemy, float seconds)
+    /// <summary>Sails on a second at a time, reading each line of dialogue away, until the condition holds or time runs out.</summary>
+    private static void SailUntil(Play play, Func<bool> done, float seconds = 60)
     {
-        for (float t = 0; t < seconds; t += 0.2f)
+        for (float t = 0; t < seconds && !done(); t += 1)
         {
-            enemy.GetComponent<NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(-30, 0, 0));
-            play.Do("wait 0.2");
+            play.Do("wait 1");
+            if (!done() && Talking()) play.Do("click Story Panel");
         }
+        Assert.True(done());
     }
 
     [Fact]
-    public void J18_BossKilledAfterItsDialogueWinsTheStage()
+    public void J18_BossIsFoughtInPlayAndItsFallWinsTheStage()
     {
-        using Play play = Stage(1, "PlayerExperience", 29000);
+        using Play play = Stage(1, Strong.Concat(new object[] { "PlayerExperience", 29000 }).ToArray());
         play.Do("wait 6");
         Assert.Contains("This is my first journey", play.Show());
-        play.Do("click Story Panel", "click Story Panel", "wait 19");
-        GameObject boss = GameObject.Find("Enemy Boss Type (Nav)(Clone)");
-        Assert.NotNull(boss);
-        Assert.Contains("get rid of my followers", play.Show());
-        play.Do("click Story Panel");
-        boss.GetComponent<Enemy>()._HealthPoint = 1;
-        HoldAbeam(play, boss, 8);
-        Assert.True(boss.GetComponent<Enemy>()._EnemyDie);
+        SailUntil(play, () => Find("Enemy Boss Type (Nav)(Clone)") != null);
+        Enemy boss = Find("Enemy Boss Type (Nav)(Clone)").GetComponent<Enemy>();
+        SailUntil(play, () => boss._EnemyDie);
         Assert.Contains("Who are you and what are you here for?", play.Show());
         Assert.False(GameController._GameEnd);
         play.Do("click Story Panel", "click Story Panel", "click Story Panel", "wait 9");
@@ -53,7 +56,7 @@ public class MapTests
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentStage"));
         Assert.True(PlayerPrefs.GetInt("ScoreStage1") >= 3000);
         Assert.Equal(2, PlayerPrefs.GetInt("PlayerLevel"));
-        Assert.Contains("LEVEL UP", play.Show());
+        Assert.Contains("LEVEL UP", screen);
         play.Do("click Next Button", "wait 3.1");
         Assert.Equal("Map002", Engine.SceneName);
     }
@@ -63,43 +66,29 @@ public class MapTests
     {
         using Play play = Stage(2, "CurrentStage", 3);
         play.Do("wait 1");
-        PlayerShip()._HealthPoint = 10;
-        play.Do("wait 12");
+        Ship()._HealthPoint = 10;
+        play.Do("wait 16");
         string screen = play.Show();
-        Assert.True(PlayerShip()._PlayerDie);
+        Assert.True(Ship()._PlayerDie);
         Assert.Contains("DEFEAT", screen);
         Assert.Contains("button Retry Button", screen);
         Assert.DoesNotContain("Next Button", screen);
         Assert.Equal(3, PlayerPrefs.GetInt("CurrentStage"));
         play.Do("click Retry Button", "wait 3.1");
         Assert.Equal("Map002", Engine.SceneName);
-        Assert.False(PlayerShip()._PlayerDie);
+        Assert.False(Ship()._PlayerDie);
     }
-}
-
-public class MapJobTests
-{
-    private static Play Stage(int stage, params object[] more)
-    {
-        object[] saved = new object[] { "PlayerName", "Jack", "PlayerLevel", 1, "CurrentStage", stage, "PlayingMode", 1, "PlayingStage", stage,
-            "ShipInUse", 101, "ShipLevel101", 1 }.Concat(more).ToArray();
-        Play play = new Play(saved);
-        Engine.LoadSceneNow(Map.SceneName(stage));
-        return play;
-    }
-
-    private static GameObject Player() { return GameObject.Find("Player"); }
 
     [Fact]
     public void J19_SteeringOnTheSeaAndWithTheHoldButtons()
     {
         using Play play = Stage(1);
         play.Do("wait 5", "press 1700 500", "wait 2", "release", "wait 1");
-        Assert.True(Player().transform.position.x > 5);
+        Assert.True(Find("Player").transform.position.x > 5);
         play.Do("click Pause Button", "click Controls Option Button 2", "click Resume Button");
         Assert.Equal(2, PlayerPrefs.GetInt("ControlsType"));
         Assert.Contains("Moving Button Left", play.Show());
-        Transform target = GameObject.Find("Player Target").transform;
+        Transform target = Find("Player Target").transform;
         float x = target.position.x;
         play.Do("down Moving Button Left", "wait 3", "up Moving Button Left");
         Assert.True(target.position.x < x - 5);
@@ -109,13 +98,33 @@ public class MapJobTests
     public void J20_PowerupCrateRaisesFireRateAndBroadsidesHitEnemies()
     {
         using Play play = Stage(1);
-        PlayerCannonController cannons = Player().GetComponent<PlayerCannonController>();
-        float rate = GameHost.Scenes.Build.Get<float>(cannons, "_CannonFireRate");
-        play.Do("wait 4");
-        Assert.True(GameHost.Scenes.Build.Get<float>(cannons, "_CannonFireRate") < rate);
-        play.Do("wait 10");
-        Enemy pirate = GameObject.Find("Enemy Pirate 1").GetComponent<Enemy>();
-        Assert.True(pirate._HealthPoint < pirate._MaxHealthPoint);
+        PlayerCannonController cannons = Find("Player").GetComponent<PlayerCannonController>();
+        float rate = B.Get<float>(cannons, "_CannonFireRate");
+        play.Do("wait 6");
+        Assert.True(B.Get<float>(cannons, "_CannonFireRate") < rate);
+        Enemy pirate = Find("Enemy Pirate 1").GetComponent<Enemy>();
+        SailUntil(play, () => pirate._HealthPoint < pirate._MaxHealthPoint, 15);
+    }
+
+    [Fact]
+    public void J21_EnemiesChaseFireAndDieForScoreCrewLootAndQuest_ACivilianIsCaptured()
+    {
+        using Play play = Stage(1, Strong.Concat(new object[] { "CurrentQuestType1", 2 }).ToArray());
+        QuestGroup.QuestController._QuestSize = 4;
+        GameObject pirate = Find("Enemy Pirate 1");
+        Vector3 placed = pirate.transform.position;
+        bool fired = false;
+        SailUntil(play, () => (fired |= GameObject.FindGameObjectsWithTag("EnemyCannonball").Length > 0) && pirate.GetComponent<Enemy>()._EnemyDie, 25);
+        Assert.NotEqual(placed, pirate.transform.position);
+        Assert.True(Game()._Score >= 500);
+        Assert.Contains("SAILOR +30", play.Show());
+        Assert.True(Game()._GoldCollected > 0);
+        Assert.True(PlayerPrefs.GetInt("CurrentQuestProgress1") >= 1);
+        Enemy civilian = Find("Enemy Civilian 1").GetComponent<Enemy>();
+        string key = "ShipLevel" + civilian.GetComponentInChildren<EnemyShipManager>()._EnemyShip.GetComponent<ShipData>()._ShipNumber;
+        SailUntil(play, () => PlayerPrefs.GetInt(key) == 1, 15);
+        Assert.Contains("Capture Status Text: SUCCESS", play.Show());
+        Assert.Contains("Receive SHIP", Find("Ship Description Text").GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
@@ -126,11 +135,49 @@ public class MapJobTests
         Assert.Contains("Skill Button 1", screen);
         Assert.DoesNotContain("Skill Button 2", screen);
         play.Do("click Skill Button 1");
-        Assert.True(Player().GetComponent<Collider>().isTrigger);
+        Assert.True(Find("Player").GetComponent<Collider>().isTrigger);
         play.Do("wait 6", "click Skill Button 3");
-        float hp = Player().GetComponent<Player>()._HealthPoint;
-        Player().GetComponent<Player>().DecreaseHealthPoint(50, 0);
-        Assert.Equal(hp, Player().GetComponent<Player>()._HealthPoint);
+        float hp = Ship()._HealthPoint;
+        Ship().DecreaseHealthPoint(50, 0);
+        Assert.Equal(hp, Ship()._HealthPoint);
+    }
+
+    [Fact]
+    public void J23_BombCrateHurtsHealthBarrelHealsChestBreaksIntoGoldSharkTakesCrew()
+    {
+        using Play play = Stage(1);
+        Player ship = Ship();
+        SailUntil(play, () => Find("Bomb Crate") == null, 12);
+        Assert.InRange(ship._HealthPoint, 160f, 170f);
+        SailUntil(play, () => Find("Health Barrel Size S") == null, 5);
+        Assert.Contains("Restore Point Text: +55", play.Show());
+        SailUntil(play, () => Find("Chest Size S") == null, 5);
+        play.Do("wait 3.5");
+        Assert.Equal(50, Game()._GoldCollected);
+        GameObject shark = B.Get<GameObject>(Find("Obstacle Generator").GetComponent<ObstacleGenerator>(), "_SharkSpawn");
+        UnityEngine.Object.Instantiate(shark, Find("Player").transform.position + new Vector3(0, 0, 30), Quaternion.identity);
+        float hp = ship._HealthPoint;
+        play.Do("wait 2");
+        Assert.Equal(0f, ship._Sailor);
+        Assert.True(ship._HealthPoint < hp);
+    }
+
+    [Fact]
+    public void J24_TappedRelicIsFound_BeatenShipDropsCoinsAndAnItem()
+    {
+        using Play play = Stage(1, Strong);
+        play.Do("wait 12");
+        Vector3 at = Camera.main.WorldToScreenPoint(Find("Relic 1").transform.position);
+        play.Do(FormattableString.Invariant($"press {at.x} {at.y}"), "release", "wait 3");
+        Assert.Equal(1, PlayerPrefs.GetInt("Relic1"));
+        Assert.Contains("Relic found", play.Show());
+        Enemy pirate = Find("Enemy Pirate 1").GetComponent<Enemy>();
+        SailUntil(play, () => pirate._EnemyDie, 15);
+        int gold = Game()._GoldCollected;
+        Assert.NotNull(Find("Item(Clone)"));
+        Assert.True(Engine.SceneObjects().Count(o => o.name == "Gold Drop(Clone)") >= 9);
+        play.Do("wait 3.5");
+        Assert.True(Game()._GoldCollected >= gold + 45);
     }
 
     [Fact]
@@ -154,48 +201,100 @@ public class MapJobTests
     {
         using Play play = Stage(1);
         play.Do("wait 1");
-        GameController game = GameObject.Find("UI").GetComponent<GameController>();
-        Player().GetComponent<Player>()._HealthPoint = 10;
-        play.Do("wait 12");
-        game._GoldCollected = 100;
+        Ship()._HealthPoint = 10;
+        play.Do("wait 16");
+        Game()._GoldCollected = 100;
         int gold = PlayerPrefs.GetInt("PlayerGold");
         play.Do("click Bonus Button");
         Assert.Equal(gold + 100, PlayerPrefs.GetInt("PlayerGold"));
     }
 
     [Fact]
-    public void J27_DangerStageSpawnsEnemiesAndIsClearedOnWin()
+    public void J27_DangerStageSpawnsWavesAndAWinPaysDoubleAndClearsIt()
     {
-        using Play play = Stage(4, "DangerStage2", 4);
-        play.Do("wait 12");
-        Assert.NotNull(GameObject.Find("Enemy Wave Type (Nav)(Clone)"));
-        Assert.True(GameObject.Find("Enemy Manager").GetComponent<EnemyManager>()._EnemyAmountGenerated > 3);
+        using Play play = Stage(1, Strong.Concat(new object[] { "DangerStage2", 1 }).ToArray());
+        SailUntil(play, () => Find("Enemy Wave Type (Nav)(Clone)") != null, 12);
+        SailUntil(play, () => Find("Enemy Pirate 1").GetComponent<Enemy>()._EnemyDie, 15);
+        play.Do("wait 3.5");
+        Game().GameEnd(true);
+        int collected = Game()._GoldCollected;
+        play.Do("wait 8");
+        int bonus = (Find("Enemy Destroy Clear Panel") != null ? 1500 : 0) + (Find("Health Point Left Clear Panel") != null ? 3000 : 0);
+        Assert.Equal(2 * collected + bonus, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(0, PlayerPrefs.GetInt("DangerStage2"));
     }
 
+    // ---- rules ----
+
     [Fact]
-    public void J24_RelicIsFoundBySteeringToIt()
+    public void Rules_BroadsideDamageFallsWithDistanceFromTheHull()
     {
         using Play play = Stage(1);
-        play.Do("wait 5");
-        Assert.NotNull(GameObject.Find("Relic 1"));
-        GameObject.Find("Player Target").transform.position = GameObject.Find("Relic 1").transform.position;
-        play.Do("wait 3");
-        Assert.Equal(1, PlayerPrefs.GetInt("Relic1"));
-        Assert.Contains("Relic found", play.Show());
+        play.Do("wait 0.1");
+        EnemyManager manager = Find("Enemy Manager").GetComponent<EnemyManager>();
+        GameObject wild = UnityEngine.Object.Instantiate(B.Get<GameObject>(manager, "_EnemyWildType"), new Vector3(0, 0, -400), Quaternion.identity);
+        wild.GetComponent<EnemyMoving>()._IdleType = true;
+        manager.getChildGameObject(wild, "Enemy Ship").GetComponent<EnemyShipManager>().StartEnemyShipSystem();
+        Enemy enemy = wild.GetComponent<Enemy>();
+        GameObject ball = B.Get<GameObject[]>(Find("Player").GetComponent<PlayerCannonController>(), "_Cannonball")[0];
+        foreach (var (dz, damage) in new[] { (10f, 100f), (20f, 75f), (30f, 50f) })
+        {
+            float hp = enemy._HealthPoint;
+            UnityEngine.Object.Instantiate(ball, wild.transform.position + new Vector3(0, 12, dz), Quaternion.identity).GetComponent<PlayerCannonball>()._Damage = 100;
+            play.Do("wait 0.05");
+            Assert.Equal(damage, hp - enemy._HealthPoint, 2);
+        }
     }
 
     [Fact]
-    public void J23_SharkAttackCostsCrewAndHealth()
+    public void Rules_CrewBandsPickTheCannonballThatMultipliesAttack()
     {
-        using Play play = Stage(10);
-        play.Do("wait 1");
-        GameObject shark = Object.Instantiate(GameObject.Find("Obstacle Generator").GetComponent<ObstacleGenerator>() == null ? null :
-            GameHost.Scenes.Build.Get<GameObject>(GameObject.Find("Obstacle Generator").GetComponent<ObstacleGenerator>(), "_SharkSpawn"),
-            Player().transform.position + new Vector3(0, 0, 40), Quaternion.identity);
-        Player p = Player().GetComponent<Player>();
-        float hp = p._HealthPoint;
-        play.Do("wait 2");
-        Assert.Equal(0f, p._Sailor);
-        Assert.True(p._HealthPoint < hp);
+        using Play play = Stage(1);
+        play.Do("wait 0.1");
+        PlayerCannonController cannons = Find("Player").GetComponent<PlayerCannonController>();
+        GameObject[] balls = B.Get<GameObject[]>(cannons, "_Cannonball");
+        foreach (var (crew, band) in new[] { (100f, 0), (101f, 1), (200f, 1), (201f, 2), (301f, 3) })
+        {
+            Ship()._Sailor = crew;
+            cannons.ChangeCannonball();
+            Assert.Same(balls[band], B.Get<GameObject>(cannons, "_CurrentCannonball"));
+        }
+        PlayerCannonball ball = balls[3].GetComponent<PlayerCannonball>();
+        ball.GetSourceShip(Find("Player"), 11);
+        Assert.Equal(44f, ball._Damage);
+    }
+
+    [Fact]
+    public void Rules_OnlyAWinOnTheNewestStageUnlocksTheNext_UpToStage16()
+    {
+        using Play play = Stage(3, "CurrentStage", 5);
+        play.Do("wait 0.1");
+        Game().GameEnd(true);
+        Assert.Equal(5, PlayerPrefs.GetInt("CurrentStage"));
+        Assert.Equal(-1, Campaign._StageUnlock);
+        PlayerPrefs.SetInt("PlayingStage", 16);
+        PlayerPrefs.SetInt("CurrentStage", 16);
+        Engine.LoadSceneNow(Map.SceneName(16));
+        play.Do("wait 0.1");
+        Game().GameEnd(true);
+        Assert.Equal(16, PlayerPrefs.GetInt("CurrentStage"));
+    }
+
+    [Fact]
+    public void Rules_WinRewards_UntouchablePaysEachTime_RelicsAndStageItemOnce()
+    {
+        using Play play = Stage(1, "Relic1", 1, "Relic2", 1, "Relic3", 1);
+        string item = null;
+        for (int win = 1; win <= 2; win++)
+        {
+            play.Do("wait 0.1");
+            item = Database.Instance._ItemPlayerPrefsName[Database.Instance.ShipItemStartNumberTier1 + 1];
+            Game().GameEnd(true);
+            play.Do("wait 8");
+            Assert.Equal(3000 * win, PlayerPrefs.GetInt("PlayerGold"));
+            Assert.Equal(10, PlayerPrefs.GetInt("PlayerDiamond"));
+            Assert.Equal(5, PlayerPrefs.GetInt(item));
+            Engine.LoadSceneNow(Map.SceneName(1));
+        }
     }
 }

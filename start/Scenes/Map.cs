@@ -12,6 +12,10 @@ namespace GameHost.Scenes
     /// The battle maps "Map001".."Map016": one builder for a stage number. The ship sails north (+z)
     /// behind its target at SailSpeed; the boss line lies at BossLineZ, the finish and destination
     /// lines at FinishLineZ. Pickups, relics and a few idle enemies are placed along the route.
+    /// PlayerMoving keeps up with its target at about ship speed / 2 (70% of that with no crew), so
+    /// SailSpeed stays below it, or the ship falls ever further behind the target and "Game Area",
+    /// where enemies and the boss spawn. EnemySpeed is the agents' own speed, which EnemyMoving
+    /// uses while an enemy is ahead of the player.
     /// </summary>
     public static class Map
     {
