@@ -102,13 +102,20 @@ namespace GameHost
             return Frame();
         }
 
-        /// <summary>Hidden when it or a parent has a CanvasGroup at alpha 0.</summary>
+        /// <summary>
+        /// Hidden when it or a parent has a CanvasGroup at alpha 0, or was last played off (an "Off"
+        /// clip, or the Animator's PanelOff set / PanelOn cleared), as that clip would leave it.
+        /// </summary>
         private static bool Hidden(GameObject go)
         {
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 CanvasGroup g = t.gameObject.GetComponent<CanvasGroup>();
                 if (g != null && g.alpha <= 0f) return true;
+                Animation clip = t.gameObject.GetComponent<Animation>();
+                if (clip != null && clip.LastPlayed.Contains("Off")) return true;
+                Animator animator = t.gameObject.GetComponent<Animator>();
+                if (animator != null && (animator.GetBool("PanelOff") || animator.Parameters.TryGetValue("PanelOn", out object on) && on is false)) return true;
             }
             return false;
         }
@@ -124,13 +131,15 @@ namespace GameHost
 
         private static string Show()
         {
-            List<GameObject> shown = Engine.SceneObjects().Where(g => g.activeInHierarchy && !Hidden(g)).ToList();
+            List<GameObject> active = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+            List<GameObject> shown = active.Where(g => !Hidden(g)).ToList();
             StringBuilder sb = new StringBuilder("scene: " + Engine.SceneName);
-            foreach (GameObject go in shown)
+            foreach (GameObject go in active)
             {
-                string path = PathOf(go, shown);
+                bool hidden = !shown.Contains(go);
+                string path = PathOf(go, hidden ? active : shown);
                 Text text = go.GetComponent<Text>();
-                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append("\ntext ").Append(path).Append(": ").Append(text.text.Replace("\n", " / "));
+                if (!hidden && text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append("\ntext ").Append(path).Append(": ").Append(text.text.Replace("\n", " / "));
                 Animator animator = go.GetComponent<Animator>();
                 if (animator != null && (animator.CurrentState != "" || animator.Parameters.Count > 0))
                     sb.Append("\npanel ").Append(path).Append(": ").Append(string.Join(", ",
@@ -138,7 +147,7 @@ namespace GameHost
                 Animation animation = go.GetComponent<Animation>();
                 if (animation != null && animation.LastPlayed != "") sb.Append("\npanel ").Append(path).Append(": ").Append(animation.LastPlayed);
                 Button button = go.GetComponent<Button>();
-                if (button != null && button.IsInteractable()) sb.Append("\nbutton ").Append(path);
+                if (!hidden && button != null && button.IsInteractable()) sb.Append("\nbutton ").Append(path);
             }
             return sb.ToString();
         }

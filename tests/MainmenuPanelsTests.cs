@@ -190,7 +190,7 @@ public class MainmenuPanelsTests
             Assert.Equal(0, PlayerPrefs.GetInt("CurrentQuestCompleted" + i));
         }
         int type = PlayerPrefs.GetInt("CurrentQuestType1");
-        Assert.Contains("text Quest Description Text (1): " + Find<QuestDatabase>("Quest Alert Panel")._QuestDescription[type], play.Show());
+        Assert.Contains("text Quest Description Text (1): " + Find<QuestDatabase>("Quest Alert Panel")._QuestDescription[type], play.Do("click Mission Button", "show"));
     }
 
     [Fact]
@@ -407,7 +407,7 @@ public class MainmenuPanelsTests
         Assert.Equal(100, PlayerPrefs.GetInt("PlayerLevel"));
         Assert.Equal(16, PlayerPrefs.GetInt("CurrentStage"));
         Assert.Equal(50, PlayerPrefs.GetInt("ShipLevel308"));
-        Assert.Contains("text Ship Level Text: 50", play.Show());
+        Assert.Contains("text Ship Level Text: 50", play.Do("wait 2", "click Shipyard Button", "show"));
 
         play.Do("wait 2", "click Reset Data Button");
         Assert.Equal(new[] { "CurrentStage", "PlayerDiamond", "PlayerExperience", "PlayerGold", "PlayerLevel", "PlayerName",

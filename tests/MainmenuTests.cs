@@ -362,7 +362,7 @@ public class MainmenuTests
         using Play play = Menu(With(Captain, new object[] { "BGM", 0, "AudioMute", 0 }));
         play.Do("wait 6");
         Assert.False(Find<AudioSource>("BGM Source").isPlaying);
-        string screen = play.Show();
+        string screen = play.Do("click Setting Button", "wait 1", "show");
         Assert.Contains("text Sound Status Text: SOUND OFF", screen);
         Assert.Contains("text BGM Status Text: BGM OFF", screen);
     }

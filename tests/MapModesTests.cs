@@ -74,7 +74,7 @@ public class MapModesTests
     public void J29_SurvivalWaveEndsWithItsBossAndTheNextMapKeepsHealthCrewAndScore()
     {
         using Play play = Saved();
-        play.Do("click Start Button", "wait 1.5", "click Survival Start Button", "wait 3");
+        play.Do("click Start Button", "wait 2.5", "click Survival Button", "click Survival Start Button", "wait 3");
         Assert.StartsWith("Map0", Engine.SceneName);
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingMode"));
         Assert.Null(GameObject.Find("Finish Line"));
@@ -166,7 +166,7 @@ public class MapModesTests
     public void J30_BountyWinRaisesWantedByTenAndPaysGoldDiamondsAndTheTimeBonus()
     {
         using Play play = Saved("Wanted2", 20, "PlayerGold", 100, "PlayerDiamond", 10);
-        play.Do("click Start Button", "wait 1.5", "click Wanted Button 2", "wait 1", "click Wanted Start Button", "wait 3.5");
+        play.Do("click Start Button", "wait 2.5", "click Campaign Button", "click Wanted Button 2", "wait 1", "click Wanted Start Button", "wait 3.5");
         Assert.Equal("Map002", Engine.SceneName);
         Assert.Equal(3, PlayerPrefs.GetInt("PlayingMode"));
         Assert.Null(GameObject.Find("Enemy Pirate 1"));

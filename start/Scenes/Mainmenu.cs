@@ -173,6 +173,10 @@ namespace GameHost.Scenes
             GameObject survival = GameObject.Find("Survival Button");
             survival.GetComponent<Button>().onClick.AddPersistentListener(navigator, "ShowNextFocus", survival);
             orbit.target = GameObject.Find("Parent Ship").transform;
+            // Every panel but the menu itself and the first store tab starts off, as its first clip leaves it.
+            foreach (Animation panel in canvas.GetComponentsInChildren<Animation>(true))
+                if (panel.name.EndsWith("Panel") && panel.name != "Mainmenu Panel" && panel.name != "Treasure market Panel")
+                    panel.Play(panel.name == "Gold market Panel" || panel.name == "Diamond market Panel" ? "PanelOff(Exchange)" : "PanelOff");
             Engine.WakeLast(ui);
             Engine.WakeLast(navigator);
         }
