@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Material : Object { public Material() { } public Material(string name) { this.name = name; } }
-    public class Sprite : Object { public Sprite() { } public Sprite(string name) { this.name = name; } }
-    public class AudioClip : Object { public AudioClip() { } public AudioClip(string name) { this.name = name; } }
+    public class Material : Object { public Material(string name) { this.name = name; } }
+    public class Sprite : Object { public Sprite(string name) { this.name = name; } }
+    public class AudioClip : Object { public AudioClip(string name) { this.name = name; } }
 
     public class Animator : Behaviour
     {
@@ -37,14 +37,12 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         internal bool _Playing;
-        internal AudioClip _LastOneShot;
 
         public bool isPlaying { get { return _Playing; } }
-        public AudioClip LastOneShot { get { return _LastOneShot; } }
         public void Play() { _Playing = clip != null; }
         public void Pause() { _Playing = false; }
         public void Stop() { _Playing = false; }
-        public void PlayOneShot(AudioClip clip) { _LastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class AudioListener : Behaviour
@@ -152,10 +150,6 @@ namespace UnityEngine.AI
         public bool isStopped;
         internal Vector3 _Destination;
         internal bool _HasPath;
-
-        public Vector3 destination { get { return _Destination; } set { SetDestination(value); } }
-        public bool hasPath { get { return _HasPath; } }
-        public float remainingDistance { get { return _HasPath ? Vector3.Distance(transform.position, _Destination) : 0f; } }
 
         public bool SetDestination(Vector3 target) { _Destination = target; _HasPath = true; return true; }
 

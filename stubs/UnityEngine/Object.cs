@@ -40,19 +40,9 @@ namespace UnityEngine
             return Engine.Clone(original, null, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Engine.Clone(original, null, null, parent);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Clone(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Engine.Clone(original, position, rotation, parent);
         }
     }
 
@@ -65,8 +55,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -125,13 +113,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in _Components)
-                if (type.IsInstanceOfType(c) && !c._Destroyed) return c;
-            return null;
-        }
-
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -187,11 +168,8 @@ namespace UnityEngine
         public override string name { get { return _GameObject.name; } set { _GameObject.name = value; } }
         public string tag { get { return _GameObject.tag; } set { _GameObject.tag = value; } }
 
-        public bool CompareTag(string tag) { return _GameObject.tag == tag; }
         public T GetComponent<T>() { return _GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _GameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return _GameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return _GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return _GameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -200,7 +178,6 @@ namespace UnityEngine
         [NonSerialized] internal bool _Awoken;
         [NonSerialized] internal bool _Started;
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -212,10 +189,6 @@ namespace UnityEngine
         }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine._Done = true; }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -229,7 +202,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return _LocalPosition; } set { _LocalPosition = value; } }
         public Quaternion localRotation { get { return _LocalRotation; } set { _LocalRotation = value; } }
         public Vector3 localScale { get { return _LocalScale; } set { _LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return _LocalRotation.eulerAngles; } set { _LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -259,12 +231,8 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Transform parent { get { return _Parent; } set { SetParent(value, true); } }
-        public Transform root { get { return _Parent == null ? this : _Parent.root; } }
-        public int childCount { get { return _Children.Count; } }
-        public Transform GetChild(int index) { return _Children[index]; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -297,8 +265,6 @@ namespace UnityEngine
             _Parent._Children.Insert(Math.Max(0, Math.Min(index, _Parent._Children.Count)), this);
         }
 
-        public int GetSiblingIndex() { return _Parent == null ? 0 : _Parent._Children.IndexOf(this); }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -311,7 +277,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-        public void LookAt(Transform target) { LookAt(target.position); }
         public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Rotate(Vector3 eulers) { _LocalRotation = _LocalRotation * Quaternion.Euler(eulers); }
 
@@ -346,7 +311,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -356,14 +320,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public sealed class TextAreaAttribute : PropertyAttribute
     {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     public sealed class AddComponentMenu : Attribute

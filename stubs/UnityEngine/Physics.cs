@@ -75,7 +75,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider { get; internal set; }
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
     }
@@ -85,7 +84,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -155,7 +153,7 @@ namespace UnityEngine
             if (!trigger)
             {
                 Rigidbody otherBody = other.attachedRigidbody;
-                arg = new Collision { collider = other, gameObject = otherBody != null ? otherBody.gameObject : other.gameObject };
+                arg = new Collision { gameObject = otherBody != null ? otherBody.gameObject : other.gameObject };
             }
             List<GameObject> targets = new List<GameObject> { self.gameObject };
             Rigidbody body = self.attachedRigidbody;
@@ -200,11 +198,6 @@ namespace UnityEngine
                 }
             }
             return hitInfo.collider != null;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)

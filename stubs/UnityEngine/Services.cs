@@ -13,19 +13,16 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
         private static float _TimeScale = 1f;
         public static float timeScale { get { return _TimeScale; } set { _TimeScale = Math.Max(0f, value); } }
 
-        internal static void Reset() { deltaTime = 0; time = 0; unscaledTime = 0; _TimeScale = 1f; }
+        internal static void Reset() { deltaTime = 0; time = 0; _TimeScale = 1f; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static class Input
     {
@@ -65,7 +62,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
         [Obsolete] public static string loadedLevelName { get { return Engine.SceneName; } }
         [Obsolete] public static int loadedLevel { get { return Engine.SceneIndex; } }
         [Obsolete] public static void LoadLevel(string name) { Engine.Requested(name); }
@@ -77,7 +73,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.LogHandler?.Invoke(message?.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
 
         public static void LogError(object message)
         {
@@ -107,14 +102,10 @@ namespace UnityEngine
         private static void Set(string key, object value) { _Values[key] = value; _Dirty = true; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return _Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return _Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return _Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -142,7 +133,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) { return Engine.LoadResource(path); }
-        public static T Load<T>(string path) where T : Object { return Engine.LoadResource(path) as T; }
     }
 
     public static class JsonUtility
@@ -179,14 +169,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() { return new Scene { name = Engine.SceneName, buildIndex = Engine.SceneIndex }; }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.SceneName }; }
         public static void LoadScene(string sceneName) { Engine.Requested(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.Requested(Engine.SceneAt(sceneBuildIndex)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.Requested(sceneName); }
     }
 }

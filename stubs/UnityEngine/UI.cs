@@ -20,17 +20,11 @@ namespace UnityEngine.Events
         private List<(Object Target, string Method, object[] Args)> _Persistent = new List<(Object, string, object[])>();
         [NonSerialized] private List<UnityAction> _Listeners = new List<UnityAction>();
 
-        public void AddListener(UnityAction call) { _Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { _Listeners.Remove(call); }
-        public void RemoveAllListeners() { _Listeners.Clear(); }
-
         /// <summary>Host side: what a scene's Inspector wiring does (target.Method(args) on Invoke).</summary>
         public void AddPersistentListener(Object target, string methodName, params object[] args)
         {
             _Persistent.Add((target, methodName, args));
         }
-
-        public int GetPersistentEventCount() { return _Persistent.Count; }
 
         public void Invoke()
         {
@@ -69,10 +63,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+    public struct RaycastResult { }
 
     /// <summary>The pointer is over UI while the host presses a UI object.</summary>
     public class EventSystem : UIBehaviour
@@ -99,7 +90,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
 
     public class EventTrigger : MonoBehaviour
     {
