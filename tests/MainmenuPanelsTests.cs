@@ -55,7 +55,7 @@ public class MainmenuPanelsTests
         Assert.Contains("text Shipyard Gold Text: 50", screen);
         Assert.Contains("text Level Up Ship Name Text: SHIP 101", screen);
         Assert.Contains("text Level Up Level Text: 2", screen);
-        Assert.Contains("text Level Up Attack Text: 12.1", screen);
+        Assert.Contains("text Level Up Attack Text: 60.5", screen);
         Assert.Contains("text Level Up Health Text: 242", screen);
         Assert.Contains("text Quest Alert Name Text: SHIPWRIGHT", screen);
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentQuestProgress1"));

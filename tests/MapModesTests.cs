@@ -202,6 +202,7 @@ public class MapModesTests
         GameController game = Find<GameController>("UI");
         play.Do("wait 12");
         GameObject boss = GameObject.Find("Enemy Boss Type (Nav)(Clone)");
+        boss.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped = true;
         for (int i = 0; i < 16; i++)
         {
             boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(0, 0, 300));

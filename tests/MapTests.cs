@@ -37,10 +37,11 @@ public class MapTests
         Assert.True(done());
     }
 
+    /// <summary>A new captain with the starter ship 101 at level 1 sails on and beats the boss within a minute.</summary>
     [Fact]
     public void J18_BossIsFoughtInPlayAndItsFallWinsTheStage()
     {
-        using Play play = Stage(1, Strong.Concat(new object[] { "PlayerExperience", 29000 }).ToArray());
+        using Play play = Stage(1, "PlayerExperience", 29000);
         play.Do("wait 6");
         Assert.Contains("This is my first journey", play.Show());
         SailUntil(play, () => Find("Enemy Boss Type (Nav)(Clone)") != null);
@@ -50,6 +51,7 @@ public class MapTests
         Assert.False(GameController._GameEnd);
         play.Do("click Story Panel", "click Story Panel", "click Story Panel", "wait 9");
         string screen = play.Show();
+        Assert.True(Time.time < 60);
         Assert.Contains("VICTORY", screen);
         Assert.Contains("button Next Button", screen);
         Assert.DoesNotContain("Retry Button", screen);
@@ -158,14 +160,14 @@ public class MapTests
         UnityEngine.Object.Instantiate(shark, Find("Player").transform.position + new Vector3(0, 0, 30), Quaternion.identity);
         float hp = ship._HealthPoint;
         play.Do("wait 2");
-        Assert.Equal(0f, ship._Sailor);
+        Assert.Contains("SAILOR -100", play.Show());
         Assert.True(ship._HealthPoint < hp);
     }
 
     [Fact]
     public void J24_TappedRelicIsFound_BeatenShipDropsCoinsAndAnItem()
     {
-        using Play play = Stage(1, Strong);
+        using Play play = Stage(1);
         play.Do("wait 12");
         Vector3 at = Camera.main.WorldToScreenPoint(Find("Relic 1").transform.position);
         play.Do(FormattableString.Invariant($"press {at.x} {at.y}"), "release", "wait 3");

@@ -15,12 +15,16 @@ namespace GameHost.Scenes
     /// PlayerMoving keeps up with its target at about ship speed / 2 (70% of that with no crew), so
     /// SailSpeed stays below it, or the ship falls ever further behind the target and "Game Area",
     /// where enemies and the boss spawn. EnemySpeed is the agents' own speed, which EnemyMoving
-    /// uses while an enemy is ahead of the player.
+    /// uses while an enemy is ahead of the player. The sensor triggers (cannon sights, enemy target
+    /// slots, ground checkers) lie on SensorLayer, which no cannonball and no other sensor touches:
+    /// a ship's child triggers pass their messages to its Player or Enemy, so a ball crossing a sight
+    /// would hurt the ship twice, and a sight or ball crossing a slot would mark it taken. The
+    /// slots also sit above the sea, whose collider would mark them all taken.
     /// </summary>
     public static class Map
     {
         public const float SailSpeed = 8f, BossLineZ = 150f, FinishLineZ = 600f, EnemySpeed = 30f;
-        public const int EnemyLayer = 19, EnemyBulletLayer = 17, PlayerBulletLayer = 16;
+        public const int EnemyLayer = 19, EnemyBulletLayer = 17, PlayerBulletLayer = 16, SensorLayer = 2;
 
         public static void Register()
         {
@@ -38,6 +42,7 @@ namespace GameHost.Scenes
         {
             Physics.IgnoreLayerCollision(EnemyBulletLayer, EnemyLayer);
             Physics.IgnoreLayerCollision(EnemyBulletLayer, PlayerBulletLayer);
+            foreach (int layer in new[] { EnemyBulletLayer, PlayerBulletLayer, SensorLayer }) Physics.IgnoreLayerCollision(SensorLayer, layer);
             GameObject ui = Panel("UI", null, 1f);
             GameController game = ui.AddComponent<GameController>();
             Go("EventSystem").AddComponent<EventSystem>();
@@ -208,22 +213,25 @@ namespace GameHost.Scenes
             for (int i = 0; i < 3; i++)
             {
                 checkers[i] = At("Ground Checker " + checkerNames[i], player, 0, 0, 5 - 6 * i);
+                checkers[i].layer = SensorLayer;
                 B.Add<GroundChecker>(checkers[i], "PositionNumber", i + 1);
                 Box(checkers[i], new Vector3(2, 2, 2), true);
             }
             foreach (string side in new[] { "Right", "Left" })
             {
                 GameObject sight = At("Cannon Sight " + side, player, side == "Right" ? 30 : -30, 10, 0);
+                sight.layer = SensorLayer;
                 B.Add<CannonSight>(sight, "_TargetTag", "Enemy");
                 Box(sight, new Vector3(50, 30, 40), true);
             }
             string[] slots = { "Left", "Right", "Front", "Back" };
             for (int i = 1; i <= 3; i++)
             {
-                Vector3[] at = { new Vector3(-35, 0, 30 - 15 * i), new Vector3(35, 0, 30 - 15 * i), new Vector3(15 * i - 30, 0, 55), new Vector3(15 * i - 30, 0, -50) };
+                Vector3[] at = { new Vector3(-35, 10, 30 - 15 * i), new Vector3(35, 10, 30 - 15 * i), new Vector3(15 * i - 30, 10, 55), new Vector3(15 * i - 30, 10, -50) };
                 for (int s = 0; s < 4; s++)
                 {
                     GameObject slot = At("Enemy Target Position " + slots[s] + " " + i, player, at[s].x, at[s].y, at[s].z);
+                    slot.layer = SensorLayer;
                     slot.AddComponent<EnemyTargetPoint>();
                     Box(slot, new Vector3(12, 10, 12), true);
                 }
@@ -508,6 +516,7 @@ namespace GameHost.Scenes
             foreach (string side in new[] { "Right", "Left" })
             {
                 GameObject sight = At("Cannon Sight " + side, enemy, side == "Right" ? 30 : -30, 10, 0);
+                sight.layer = SensorLayer;
                 sight.AddComponent<CannonSight>();
                 Box(sight, new Vector3(50, 30, 40), true);
             }

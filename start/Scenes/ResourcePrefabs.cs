@@ -36,7 +36,11 @@ namespace GameHost.Scenes
             });
         }
 
-        /// <summary>A ship model: ShipData, a hull and the cannons "CannonR{i}" / "CannonL{i}" along its sides.</summary>
+        /// <summary>
+        /// A ship model: ShipData, a hull and the cannons "CannonR{i}" / "CannonL{i}" along its sides.
+        /// Attack is a quarter of tier-1 health, so the starter 101 at level 1 (55 a shot) sinks the
+        /// stage-1 boss (Ship201's 420 health points x 4) in about 15 s of broadsides.
+        /// </summary>
         private static GameObject Ship(int number, int tier, int index)
         {
             int cannons = tier + 1;
@@ -48,7 +52,7 @@ namespace GameHost.Scenes
                 "_CannonLeft", cannons, "_CannonRight", cannons, "_AbilitySlot", slots,
                 "_PlayerLevelToUnlock", number == 101 ? 1 : tier * 10 + index - 10 + (tier == 1 ? 1 : 0),
                 "_ShipGoldPrice", 1000 * tier * index, "_ShipDiamondPrice", 10 * tier * index,
-                "_BaseAttack", 10f * tier + index, "_BaseHealthPoint", 200f * tier + 20 * index, "_BaseSpeed", 5f);
+                "_BaseAttack", 50f * tier + 5 * index, "_BaseHealthPoint", 200f * tier + 20 * index, "_BaseSpeed", 5f);
             for (int i = 1; i <= cannons; i++)
             {
                 Build.Go("CannonR" + i, ship).transform.localPosition = new Vector3(1.5f, 1f, i - cannons / 2f);
