@@ -472,48 +472,36 @@ namespace UnityEngine
         public Color Evaluate(float time)
         {
             Color c = Color.white;
-            GradientColorKey[] ck = colorKeys;
-            if (ck != null && ck.Length > 0)
+            if (colorKeys != null && colorKeys.Length > 0)
             {
-                c = ck[ck.Length - 1].color;
-                if (time <= ck[0].time) c = ck[0].color;
-                else
-                {
-                    for (int i = 1; i < ck.Length; i++)
-                    {
-                        if (time <= ck[i].time)
-                        {
-                            float span = ck[i].time - ck[i - 1].time;
-                            float t = span > 0f ? (time - ck[i - 1].time) / span : 1f;
-                            c = Color.Lerp(ck[i - 1].color, ck[i].color, t);
-                            break;
-                        }
-                    }
-                }
+                int i = Locate(Array.ConvertAll(colorKeys, k => k.time), time, out float t);
+                c = i == 0 ? colorKeys[0].color : Color.Lerp(colorKeys[i - 1].color, colorKeys[i].color, t);
             }
-
             float alpha = 1f;
-            GradientAlphaKey[] ak = alphaKeys;
-            if (ak != null && ak.Length > 0)
+            if (alphaKeys != null && alphaKeys.Length > 0)
             {
-                alpha = ak[ak.Length - 1].alpha;
-                if (time <= ak[0].time) alpha = ak[0].alpha;
-                else
-                {
-                    for (int i = 1; i < ak.Length; i++)
-                    {
-                        if (time <= ak[i].time)
-                        {
-                            float span = ak[i].time - ak[i - 1].time;
-                            float t = span > 0f ? (time - ak[i - 1].time) / span : 1f;
-                            alpha = Mathf.Lerp(ak[i - 1].alpha, ak[i].alpha, t);
-                            break;
-                        }
-                    }
-                }
+                int i = Locate(Array.ConvertAll(alphaKeys, k => k.time), time, out float t);
+                alpha = i == 0 ? alphaKeys[0].alpha : Mathf.Lerp(alphaKeys[i - 1].alpha, alphaKeys[i].alpha, t);
             }
             c.a = alpha;
             return c;
+        }
+
+        /// <summary>The key at or after time (0 before the first, the last after it) and how far it is from the one before.</summary>
+        private static int Locate(float[] times, float time, out float t)
+        {
+            t = 1f;
+            if (time <= times[0]) return 0;
+            for (int i = 1; i < times.Length; i++)
+            {
+                if (time <= times[i])
+                {
+                    float span = times[i] - times[i - 1];
+                    t = span > 0f ? (time - times[i - 1]) / span : 1f;
+                    return i;
+                }
+            }
+            return times.Length - 1;
         }
     }
 }
