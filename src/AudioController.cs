@@ -47,6 +47,7 @@ public class AudioController : MonoBehaviour {
             _SoundOff = false;
         }
 
+        AudioListener.volume = _SoundOff ? 0 : 1;
         UpdateSoundStatusUI();
     }
 

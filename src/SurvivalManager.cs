@@ -65,6 +65,9 @@ public class SurvivalManager : MonoBehaviour {
     #region Play
     public void OnStartSurvival()
     {
+        // Nothing starts without an entry ticket; a ticket is spent when the run starts.
+        if (!_EntrySystem.StartButtonOnClick())
+            return;
         // Mode 2 is stored before the scene change so the loaded map can read which mode it is in.
         PlayerPrefs.SetInt("PlayingMode", 2);
         StartCoroutine(StartSurvival());

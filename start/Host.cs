@@ -133,6 +133,7 @@ namespace GameHost
         {
             List<GameObject> active = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList();
             List<GameObject> shown = active.Where(g => !Hidden(g)).ToList();
+            NoticeSignManager notices = active.Select(g => g.GetComponent<NoticeSignManager>()).FirstOrDefault(n => n != null);
             StringBuilder sb = new StringBuilder("scene: " + Engine.SceneName);
             foreach (GameObject go in active)
             {
@@ -140,6 +141,9 @@ namespace GameHost
                 string path = PathOf(go, hidden ? active : shown);
                 Text text = go.GetComponent<Text>();
                 if (!hidden && text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append("\ntext ").Append(path).Append(": ").Append(text.text.Replace("\n", " / "));
+                Image badge = go.GetComponent<Image>();
+                if (!hidden && badge != null && notices != null && go.name.EndsWith(" Notice Sign") && badge.color == Build.Get<Color>(notices, "_ActiveColor"))
+                    sb.Append("\nbadge ").Append(path);
                 Animator animator = go.GetComponent<Animator>();
                 if (animator != null && (animator.CurrentState != "" || animator.Parameters.Count > 0))
                     sb.Append("\npanel ").Append(path).Append(": ").Append(string.Join(", ",

@@ -27,13 +27,6 @@ public class MainmenuPanelsTests
 
     private static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
-    /// <summary>A map is asked for and loaded; what the map itself does belongs to its own jobs.</summary>
-    private static void ToMap(Play play, params string[] commands)
-    {
-        Record.Exception(() => play.Do(commands));
-        Assert.StartsWith("Map0", Engine.SceneName);
-    }
-
     [Fact]
     public void J9_BrowseSelectAndLevelUpAShip()
     {
@@ -52,7 +45,7 @@ public class MainmenuPanelsTests
         Assert.Equal(0, PlayerPrefs.GetInt("ShipParttier1"));
         Assert.Equal(50, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Contains("text Ship Level Text: 2", screen);
-        Assert.Contains("text Shipyard Gold Text: 50", screen);
+        Assert.Contains("text Player Gold Text: 50", screen);
         Assert.Contains("text Level Up Ship Name Text: SHIP 101", screen);
         Assert.Contains("text Level Up Level Text: 2", screen);
         Assert.Contains("text Level Up Attack Text: 60.5", screen);
@@ -136,16 +129,10 @@ public class MainmenuPanelsTests
     }
 
     [Fact]
-    public void J10_DiamondPricedPackSpendsDiamondsAndTabsSwitchMarkets()
+    public void J10_DiamondPricedPackSpendsDiamonds()
     {
         using Play play = Menu("PlayerGold", 0, "PlayerDiamond", 15);
-        string screen = play.Do("click Black Market Button", "wait 1", "click Gold market Button", "show");
-        Assert.Contains("panel Gold market Panel: PanelOn(Exchange)", screen);
-        Assert.Contains("panel Treasure market Panel: PanelOff", screen);
-        Assert.Contains("button Treasure market Button", screen);
-        Assert.DoesNotContain("button Gold market Button", screen);
-
-        play.Do("click Gold Pack Button", "wait 0.5");
+        play.Do("click Black Market Button", "wait 1", "click Gold market Button", "click Gold Pack Button", "wait 0.5");
         Assert.Equal(1000, PlayerPrefs.GetInt("PlayerGold"));
         Assert.Equal(5, PlayerPrefs.GetInt("PlayerDiamond"));
         Assert.Equal(0, PlayerPrefs.GetInt("CurrentQuestProgress2"));
@@ -223,8 +210,7 @@ public class MainmenuPanelsTests
         Assert.Equal(new Vector3(-600f, 0f, 0f), GameObject.Find("Map Content").transform.localPosition);
         Assert.Empty(Engine.Errors);
 
-        ToMap(play, "click Campaign Start Button", "wait 1.5");
-        Assert.Equal("Map002", Engine.SceneName);
+        Assert.Equal("Map002", play.SceneAfter("click Campaign Start Button", "wait 1.5"));
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingStage"));
         Assert.Equal(1, PlayerPrefs.GetInt("PlayingMode"));
     }
@@ -264,8 +250,7 @@ public class MainmenuPanelsTests
         Assert.Contains("text Wanted Token Text: x6", screen);
         Assert.Equal(0.4f, Find<Image>("Wanted Progress Bar").fillAmount, 4);
 
-        ToMap(play, "click Wanted Start Button", "wait 1.5");
-        Assert.Equal("Map002", Engine.SceneName);
+        Assert.Equal("Map002", play.SceneAfter("click Wanted Start Button", "wait 1.5"));
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingStage"));
         Assert.Equal(3, PlayerPrefs.GetInt("PlayingMode"));
     }
@@ -284,19 +269,20 @@ public class MainmenuPanelsTests
     [Fact]
     public void J14_ContinueASurvivalRun()
     {
-        using Play play = Menu("CurrentStage", 7, "SurvivalHighscore", 1234, "SurvivalWaveCleared", 3, "SurvivalScore", 500);
+        using Play play = Menu("CurrentStage", 7, "SurvivalHighscore", 1234, "SurvivalWaveCleared", 3, "SurvivalScore", 500,
+            "SurvivalEntry", 1, "SurvivalMaxEntry", 3, "SurvivalEntryLastActiveDate", Today);
         string screen = play.Do("click Survival Button", "wait 1", "show");
         Assert.Contains("panel Survival Panel: PanelOn", screen);
         Assert.Contains("text Survival Start Text: CONTINUE", screen);
         Assert.Contains("text Last Save Text: LAST SAVE / WAVE: 3 SCORE: 500", screen);
         Assert.Contains("text Survival Highscore Text: 1234", screen);
-        Assert.Contains("text Entry Text: 3/3", screen);
+        Assert.Contains("text Entry Text: 1/3", screen);
         Assert.Contains("text Mission Name Text (3): ", screen);
         Assert.Contains("text Powerup Price Text (2): 800", screen);
         Assert.Empty(Engine.Errors);
 
-        ToMap(play, "click Survival Start Button", "wait 1.5");
-        Assert.Equal(2, PlayerPrefs.GetInt("SurvivalEntry"));
+        Assert.StartsWith("Map0", play.SceneAfter("click Survival Start Button", "wait 1.5"));
+        Assert.Equal(0, PlayerPrefs.GetInt("SurvivalEntry"));
         Assert.Equal(2, PlayerPrefs.GetInt("PlayingMode"));
     }
 
@@ -353,13 +339,10 @@ public class MainmenuPanelsTests
     }
 
     [Fact]
-    public void J14_EntriesRunOutAndAreRefilled()
+    public void J14_NoRunStartsWithoutAnEntryAndEntriesAreRefilled()
     {
-        using Play play = Menu("CurrentStage", 7, "SurvivalEntry", 1, "SurvivalMaxEntry", 3, "SurvivalEntryLastActiveDate", Today);
-        play.Do("click Survival Button", "wait 1");
-        EntrySystem entries = Find<EntrySystem>("Entry Board");
-        Assert.True(entries.StartButtonOnClick());
-        Assert.False(entries.StartButtonOnClick());
+        using Play play = Menu("CurrentStage", 7, "SurvivalEntry", 0, "SurvivalMaxEntry", 3, "SurvivalEntryLastActiveDate", Today);
+        Assert.Equal("Mainmenu", play.SceneAfter("click Survival Button", "wait 1", "click Survival Start Button", "wait 1.5"));
         Assert.Equal(0, PlayerPrefs.GetInt("SurvivalEntry"));
         Assert.Contains("text Entry Text: 0/3", play.Show());
 
@@ -371,7 +354,7 @@ public class MainmenuPanelsTests
 
         PlayerPrefs.SetInt("SurvivalEntry", 0);
         PlayerPrefs.SetString("SurvivalEntryLastActiveDate", Convert.ToString(DateTime.Now.AddDays(-2)));
-        entries.StartEntrySystem();
+        play.Do("click Back Button", "wait 1", "click Survival Button", "wait 1");
         Assert.Equal(3, PlayerPrefs.GetInt("SurvivalEntry"));
     }
 

@@ -172,6 +172,12 @@ public class MainmenuTests
         Assert.Contains("panel Diamond market Panel: PanelOff(Exchange)", screen);
         Assert.Contains("panel Store Panel: PanelOff", screen);
         Assert.Equal("Mainmenu Panel", Ui._CurrentPanelName);
+
+        screen = play.Do("wait 1", "click Black Market Button", "wait 1", "show");
+        Assert.Contains("panel Treasure market Panel: PanelOn", screen);
+        Assert.Contains("button Wooden Chest Button", screen);
+        Assert.Contains("button Diamond market Button", screen);
+        Assert.DoesNotContain("button Treasure market Button", screen);
     }
 
     [Fact]
@@ -223,10 +229,13 @@ public class MainmenuTests
     public void J6_BadgesLightForChestsRichesAndTodaysReward()
     {
         using Play play = Menu(With(Captain, new object[] { "BronzeChestOwned", 2, "PlayerGold", 700 }));
+        string screen = play.Show();
         foreach (string badge in new[] { "Treasure", "Black Market", "Daily Login" })
-            Assert.Equal(Color.red, Find<Image>(badge + " Notice Sign").color);
-        play.Do("click Daily Login Button", "wait 1", "click Daily Login Reward Button (1)");
-        Assert.Equal(Color.clear, Find<Image>("Daily Login Notice Sign").color);
+            Assert.Contains("badge " + badge + " Notice Sign", screen);
+        Assert.DoesNotContain("badge Mission Notice Sign", screen);
+        screen = play.Do("click Daily Login Button", "wait 1", "click Daily Login Reward Button (1)", "click Reward Close Button", "wait 1.5", "show");
+        Assert.DoesNotContain("badge Daily Login Notice Sign", screen);
+        Assert.Contains("badge Treasure Notice Sign", screen);
     }
 
     [Theory]
@@ -235,9 +244,10 @@ public class MainmenuTests
     public void J6_BlackMarketBadgeNeedsGoldOrDiamonds(int gold, int diamonds, bool lit)
     {
         using Play play = Menu(With(Captain, Claimed, new object[] { "PlayerGold", gold, "PlayerDiamond", diamonds }));
-        Assert.Equal(lit ? Color.red : Color.clear, Find<Image>("Black Market Notice Sign").color);
-        Assert.Equal(Color.clear, Find<Image>("Treasure Notice Sign").color);
-        Assert.Equal(Color.clear, Find<Image>("Daily Login Notice Sign").color);
+        string screen = play.Show();
+        Assert.Equal(lit, screen.Contains("badge Black Market Notice Sign"));
+        Assert.DoesNotContain("badge Treasure Notice Sign", screen);
+        Assert.DoesNotContain("badge Daily Login Notice Sign", screen);
     }
 
     [Fact]
@@ -362,6 +372,7 @@ public class MainmenuTests
         using Play play = Menu(With(Captain, new object[] { "BGM", 0, "AudioMute", 0 }));
         play.Do("wait 6");
         Assert.False(Find<AudioSource>("BGM Source").isPlaying);
+        Assert.Equal(0f, AudioListener.volume);
         string screen = play.Do("click Setting Button", "wait 1", "show");
         Assert.Contains("text Sound Status Text: SOUND OFF", screen);
         Assert.Contains("text BGM Status Text: BGM OFF", screen);

@@ -37,5 +37,12 @@ public sealed class Play : IDisposable
 
     public string Show() { return Host.Execute("show"); }
 
+    /// <summary>Plays the commands that change the scene and returns the name of the scene they load.</summary>
+    public string SceneAfter(params string[] commands)
+    {
+        Do(commands);
+        return Engine.SceneName;
+    }
+
     public void Dispose() { File.Delete(_Prefs); }
 }

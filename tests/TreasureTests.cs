@@ -21,13 +21,6 @@ public class TreasureTests
         return play;
     }
 
-    /// <summary>The menu is asked for and loaded; what the menu itself does belongs to its own jobs.</summary>
-    private static void BackToMenu(Play play, params string[] commands)
-    {
-        Record.Exception(() => play.Do(commands));
-        Assert.Equal("Mainmenu", Engine.SceneName);
-    }
-
     [Fact]
     public void J17_OpenAChestTakeTheRewardAndGoBackToTheMenu()
     {
@@ -54,7 +47,7 @@ public class TreasureTests
         Assert.Contains(Engine.SceneObjects(), o => o.name == "Wooden Chest(Clone)" && !o.GetComponent<Animator>().GetBool("ChestIsOpen"));
         Assert.Empty(Engine.Errors);
 
-        BackToMenu(play, "click Back Button", "wait 1.5");
+        Assert.Equal("Mainmenu", play.SceneAfter("click Back Button", "wait 1.5"));
     }
 
     [Theory]
@@ -159,7 +152,7 @@ public class TreasureTests
         using Play play = Treasure("GoldenChestOwned", 2);
         play.Do("click Open Chest Button", "wait 0.5");
         Assert.Equal("Back Button is not interactable", play.Do("click Back Button"));
-        BackToMenu(play, "key Escape", "wait 1.5");
+        Assert.Equal("Mainmenu", play.SceneAfter("key Escape", "wait 1.5"));
         Assert.Equal(1, PlayerPrefs.GetInt("GoldenChestOwned"));
     }
 }

@@ -134,7 +134,10 @@ namespace GameHost.Scenes
             }
             Scenes.Build.Set(notices, "_NoticeSignCampaign", Badge(MenuButton("Campaign Button", ui, "ChangePanel", "Campaign Panel"), "Campaign"));
             MenuButton("Shipyard Button", ui, "ChangePanel", "Shipyard Panel");
-            Scenes.Build.Set(notices, "_NoticeSignBlackmarket", Badge(MenuButton("Black Market Button", ui, "ChangePanel", "Store Panel"), "Black Market"));
+            Button store = MenuButton("Black Market Button", ui, "ChangePanel", "Store Panel");
+            store.onClick.AddPersistentListener(ui, "ChangeStorePanel", "Treasure market Panel");
+            store.onClick.AddPersistentListener(ui, "ChangeCurrentActiveButton", "Treasure market Button");
+            Scenes.Build.Set(notices, "_NoticeSignBlackmarket", Badge(store, "Black Market"));
             Scenes.Build.Set(notices, "_NoticeSignMission", Badge(MenuButton("Mission Button", ui, "ChangePanel", "Quest Panel"), "Mission"));
             Scenes.Build.Set(notices, "_NoticeSignTreasure", Badge(MenuButton("Screen Treasure Button", ui, "ChangeScene", "Treasure"), "Treasure"));
             Scenes.Build.Set(notices, "_NoticeSignDailyLogin", Badge(MenuButton("Daily Login Button", dailyPanel.GetComponent<Fade>(), "FadeMeUp"), "Daily Login"));

@@ -103,7 +103,7 @@ namespace GameHost.Scenes
             GameObject sunSharp = Scenes.Build.Go("Level Up Effect", panel);
             Shipyard shipyard = Scenes.Build.Add<Shipyard>(parentShip, "_Maincamera", GameObject.Find("Main Camera"),
                 "_ShipAmountTier1", 9, "_ShipAmountTier2", 12, "_ShipAmountTier3", 8,
-                "_PlayerGold", Scenes.Build.Text("Shipyard Gold Text", panel), "_PlayerDiamond", Scenes.Build.Text("Shipyard Diamond Text", panel),
+                "_PlayerGold", Find<Text>("Player Gold Text"), "_PlayerDiamond", Find<Text>("Player Diamond Text"),
                 "_CurrentShipNameText", Scenes.Build.Text("Ship Name Text", panel), "_CurrentShipLevelText", Scenes.Build.Text("Ship Level Text", panel),
                 "_CurrentShipAttackText", Scenes.Build.Text("Ship Attack Text", panel), "_CurrentShipDefenseText", Scenes.Build.Text("Ship Speed Text", panel),
                 "_CurrentShipHealthPointText", Scenes.Build.Text("Ship Health Text", panel), "_CurrentShipPartText", Scenes.Build.Text("Ship Part Text", panel),
@@ -299,8 +299,7 @@ namespace GameHost.Scenes
                 "_EntrySystem", entries, "_SurvivalLockLabel", Scenes.Build.Text("Survival Lock Label", menu, "UNLOCK AT STAGE 7").gameObject,
                 "_SurvivalHighScoreText", Scenes.Build.Text("Survival Highscore Text", panel), "_EntryOwnedText", entryText,
                 "_LastSaveText", Scenes.Build.Text("Last Save Text", panel), "_StartText", Scenes.Build.Text("Survival Start Text", panel));
-            Button start = Scenes.Build.Button("Survival Start Button", panel, entries, "StartButtonOnClick");
-            start.onClick.AddPersistentListener(survival, "OnStartSurvival");
+            Button start = Scenes.Build.Button("Survival Start Button", panel, survival, "OnStartSurvival");
             Scenes.Build.Set(survival, "_StartButton", start);
             Scenes.Build.Set(entries, "_StartButton", start);
 
