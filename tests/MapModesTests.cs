@@ -43,6 +43,7 @@ public class MapModesTests
             play.Do("wait 1");
             seen.Add(play.Show());
             int shown = Engine.SceneObjects().Count(g => g.name == "Focus Image(Clone)");
+            Assert.True(shown <= 1);
             if (shown > left)
             {
                 prompts++;

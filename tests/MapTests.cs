@@ -61,6 +61,8 @@ public class MapTests
         Assert.Contains("LEVEL UP", screen);
         play.Do("click Next Button", "wait 3.1");
         Assert.Equal("Map002", Engine.SceneName);
+        Assert.Contains("text Stage Info Text: STAGE 2", play.Do("wait 5", "show"));
+        Assert.Equal(2, PlayerPrefs.GetInt("PlayingStage"));
     }
 
     [Fact]
@@ -85,7 +87,9 @@ public class MapTests
     public void J19_SteeringOnTheSeaAndWithTheHoldButtons()
     {
         using Play play = Stage(1);
-        play.Do("wait 5", "press 1700 500", "wait 2", "release", "wait 1");
+        Assert.Equal("Controls Selection Option Button 1 is not interactable", play.Do("wait 5", "click Controls Selection Option Button 1"));
+        Assert.Equal(1f, Time.timeScale);
+        play.Do("press 1700 500", "wait 2", "release", "wait 1");
         Assert.True(Find("Player").transform.position.x > 5);
         play.Do("click Pause Button", "click Controls Option Button 2", "click Resume Button");
         Assert.Equal(2, PlayerPrefs.GetInt("ControlsType"));
@@ -164,6 +168,46 @@ public class MapTests
         Assert.True(ship._HealthPoint < hp);
     }
 
+    /// <summary>Taps the sea at x, dz ahead of the ship, as a player steers.</summary>
+    private static void SteerTo(Play play, float x, float dz)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(x, -4, Find("Player").transform.position.z + dz));
+        play.Do(FormattableString.Invariant($"press {at.x} {at.y}"), "release");
+    }
+
+    [Fact]
+    public void J23_SteeredIntoTheDockOntoTheShoreAndIntoAWall()
+    {
+        using Play play = Stage(1, "CurrentQuestType1", 8, "SpecialItem003", 1);
+        QuestGroup.QuestController._QuestSize = 4;
+        Transform player = Find("Player").transform, dock = Find("Rickety Dock").transform;
+        play.Do("wait 3");
+        SailUntil(play, () =>
+        {
+            SteerTo(play, dock.position.x, dock.position.z - player.position.z);
+            return Find("Rickety Dock") == null;
+        }, 15);
+        string screen = play.Do("wait 0.5", "show");
+        Assert.Contains("text Alert Text: Beware the ground", screen);
+        Assert.Contains("Damage Text(Clone): 11", screen);
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentQuestProgress1"));
+
+        SteerTo(play, 68, 30);
+        SailUntil(play, () => player.position.x > 67, 5);
+        play.Do("click Skill Button 3");
+        float hp = Ship()._HealthPoint;
+        play.Do("wait 3");
+        Assert.True(Ship()._HealthPoint < hp);
+        Assert.False(Ship()._PlayerDie);
+
+        SailUntil(play, () => player.position.z > 155, 10);
+        SailUntil(play, () =>
+        {
+            SteerTo(play, player.position.x + 60, 30);
+            return play.Show().Contains("text Alert Text: Back to mission area");
+        }, 15);
+    }
+
     [Fact]
     public void J24_TappedRelicIsFound_BeatenShipDropsCoinsAndAnItem()
     {
@@ -208,6 +252,7 @@ public class MapTests
         Game()._GoldCollected = 100;
         int gold = PlayerPrefs.GetInt("PlayerGold");
         play.Do("click Bonus Button");
+        Assert.Equal("no active button Bonus Button", play.Do("click Bonus Button"));
         Assert.Equal(gold + 100, PlayerPrefs.GetInt("PlayerGold"));
     }
 

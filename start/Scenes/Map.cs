@@ -23,7 +23,7 @@ namespace GameHost.Scenes
     /// </summary>
     public static class Map
     {
-        public const float SailSpeed = 8f, BossLineZ = 150f, FinishLineZ = 600f, EnemySpeed = 30f;
+        public const float SailSpeed = 8f, BossLineZ = 150f, FinishLineZ = 600f, EnemySpeed = 30f, WallX = 150f;
         public const int EnemyLayer = 19, EnemyBulletLayer = 17, PlayerBulletLayer = 16, SensorLayer = 2;
 
         public static void Register()
@@ -40,6 +40,7 @@ namespace GameHost.Scenes
         /// <summary>Builds the map of that stage; the mode comes from the saved "PlayingMode". A route replaces the stage's own (the tutorial).</summary>
         public static void Build(int stage, System.Action route = null)
         {
+            B.Add<StageData>(Go("Stage Data"), "_StageNumber", stage);
             Physics.IgnoreLayerCollision(EnemyBulletLayer, EnemyLayer);
             Physics.IgnoreLayerCollision(EnemyBulletLayer, PlayerBulletLayer);
             foreach (int layer in new[] { EnemyBulletLayer, PlayerBulletLayer, SensorLayer }) Physics.IgnoreLayerCollision(SensorLayer, layer);
@@ -56,6 +57,7 @@ namespace GameHost.Scenes
             GameObject controller = BuildController(ui, playerScript, moving, pause, cameraParent);
             BuildLines(gameArea);
             BuildSea();
+            BuildLand();
             if (route != null) route(); else PlaceRoute(stage);
             EnemyManager enemyManager = BuildEnemyManager(stage, gameArea, pause);
             BuildGameController(game, stage, ui, player, mainCamera, enemyManager, pause);
@@ -390,7 +392,7 @@ namespace GameHost.Scenes
                 skill.AddComponent<Button>().onClick.AddPersistentListener(powerup, "OnClickPowerup");
             }
             GameObject selection = Go("Controls Selection Panel", ui);
-            selection.AddComponent<Animator>();
+            selection.AddComponent<Animator>().SetBool("PanelOn", false);
             B.Set(moving, "_ControlsSelectionOptionButton1", B.Button("Controls Selection Option Button 1", selection, moving, "SetControlType", 1));
             B.Set(moving, "_ControlsSelectionOptionButton2", B.Button("Controls Selection Option Button 2", selection, moving, "SetControlType", 2));
             return controller;
@@ -419,6 +421,29 @@ namespace GameHost.Scenes
             sea.layer = LayerMask.NameToLayer("Plane");
             sea.tag = "Plane";
             Box(sea, new Vector3(4000, 2, FinishLineZ * 4));
+        }
+
+        /// <summary>
+        /// The level's ground: a wall along each side of the mission area, and a shore (land layer,
+        /// tagged "MainEnvironment") right of the route before the boss line, with a rickety dock reaching out toward it.
+        /// </summary>
+        private static void BuildLand()
+        {
+            foreach (int side in new[] { -1, 1 })
+            {
+                GameObject wall = At(side < 0 ? "Wall Left" : "Wall Right", null, side * WallX, 0, FinishLineZ / 2);
+                wall.tag = "Wall";
+                Box(wall, new Vector3(4, 60, FinishLineZ * 4));
+            }
+            GameObject shore = At("Shore", null, 110, 0, 95);
+            Box(shore, new Vector3(80, 10, 110));
+            GameObject dock = At("Rickety Dock", null, 66, 0, 100);
+            Box(dock, new Vector3(8, 6, 8));
+            foreach (GameObject land in new[] { shore, dock })
+            {
+                land.tag = "MainEnvironment";
+                land.layer = LayerMask.NameToLayer("Land");
+            }
         }
 
         /// <summary>Pickups, relics and the idle enemies placed along the route of the stage.</summary>
@@ -645,7 +670,8 @@ namespace GameHost.Scenes
                 "_HealthPointLeftRewardText", Text("Health Point Left Reward Text", panel2), "_HealthPointLeftProgressText", Text("Health Point Left Progress Text", panel2),
                 "_HealthPointLeftClearPanel", Clear("Health Point Left Clear Panel"),
                 "_Relic", relics, "_RelicCollected", Color.white, "_RelicNotCollected", Color.black);
-            B.Button("Bonus Button", buttons, game, "ReceiveWatchAdBonus");
+            Button bonus = B.Button("Bonus Button", buttons, game, "ReceiveWatchAdBonus");
+            bonus.onClick.AddPersistentListener(bonus.gameObject, "SetActive", false);
             B.Add<ResultPanel>(panel1, "_GameControllerScript", game, "_EnemyManagerScript", enemyManager,
                 "_ScoreText", Text("Result Panel Score Text", panel1), "_LevelResultPanel", levelPanel, "_LevelText", Text("Result Level Text", panel1),
                 "_CurrentEXP", Text("Current EXP Text", panel1), "_EXPCollected", Text("EXP Collected Text", panel1),

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.Utility;
 using B = GameHost.Scenes.Build;
 
 namespace GameHost.Scenes
@@ -10,13 +9,8 @@ namespace GameHost.Scenes
     /// </summary>
     public static class MapModes
     {
-        /// <summary>The pace of the sea where there is no finish line to reach: the spawn points and the target keep with the ship.</summary>
-        public const float SailSpeed = 10f;
-
         public static void Build(GameController game, PausePanel pause)
         {
-            int mode = PlayerPrefs.GetInt("PlayingMode");
-            if (mode == 2 || mode == 3) Sail(SailSpeed);
             GameObject sun = Map.Go("Sun");
             sun.AddComponent<Light>();
             Gradient colors = new Gradient();
@@ -32,12 +26,6 @@ namespace GameHost.Scenes
                 "_WantedGoldBG", B.Image("Wanted Result Progress Bar", wanted), "_WantedProgressText", Map.Text("Wanted Result Progress Text", wanted),
                 "_TimeLeftText", Map.Text("Time Left Text", wanted), "_TimeLeftBonusRewardQuantity", Map.Text("Time Left Bonus Text", wanted));
             B.Button("Wanted Continue Button", wanted, result, "ContinueButtonOnClick");
-        }
-
-        public static void Sail(float speed)
-        {
-            foreach (string name in new[] { "Game Area", "Player Target" })
-                GameObject.Find(name).GetComponent<AutoMoveAndRotate>().moveUnitsPerSecond = new Vector3(0, 0, speed);
         }
     }
 }

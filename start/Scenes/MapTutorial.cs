@@ -12,12 +12,11 @@ namespace GameHost.Scenes
     /// </summary>
     public static class MapTutorial
     {
-        public const float FirstPromptZ = 190f, PromptSpacing = 30f, BossLineZ = 300f, FinishLineZ = 560f;
+        public const float FirstPromptZ = 190f, PromptSpacing = 30f, BossLineZ = 430f, FinishLineZ = 560f;
 
         public static void Build()
         {
             Map.Build(0, PlaceRoute);
-            MapModes.Sail(MapModes.SailSpeed);
             for (int i = 1; i <= 9; i++) GameObject.Find("Generate Point " + i).transform.localPosition = new Vector3(15 * i - 75, 0, 180 + 5 * i);
             GameObject ui = GameObject.Find("UI");
             GameController game = ui.GetComponent<GameController>();
