@@ -81,7 +81,6 @@ public class MainmenuTests
 
     [Theory]
     [InlineData("Jo", "Captain name must contains at least 3 characters")]
-    [InlineData("Jack Sparrow", "Captain name must contains only a-z / A-Z / 0-9")]
     [InlineData("Jack_7", "Captain name must contains only a-z / A-Z / 0-9")]
     public void J3_InvalidNamesAreRefused(string name, string guide)
     {

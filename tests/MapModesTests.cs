@@ -203,12 +203,9 @@ public class MapModesTests
         GameController game = Find<GameController>("UI");
         play.Do("wait 12");
         GameObject boss = GameObject.Find("Enemy Boss Type (Nav)(Clone)");
-        boss.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped = true;
-        for (int i = 0; i < 16; i++)
-        {
-            boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(0, 0, 300));
-            play.Do("wait 10");
-        }
+        boss.GetComponent<EnemyMoving>()._IdleType = true;
+        boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(0, 0, 300));
+        play.Do("wait 160");
         Assert.False(GameController._GameEnd);
         Assert.Contains("text Score Text: 00:0", play.Show());
         play.Do("wait 9");

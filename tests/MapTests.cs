@@ -237,7 +237,10 @@ public class MapTests
         Assert.Equal(1f, Time.timeScale);
         play.Do("click Hide Canvas Button");
         Assert.DoesNotContain("Pause Button", play.Show());
-        play.Do("click Hide Canvas Button", "click Camera Button");
+        Transform view = Find("Main Camera Parent").transform;
+        float near = view.position.y;
+        play.Do("click Hide Canvas Button", "click Camera Button", "wait 2");
+        Assert.True(view.position.y > near + 20);
         play.Do("click Pause Button", "click Leave Button", "wait 3.1");
         Assert.Equal("Mainmenu", Engine.SceneName);
     }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,8 +33,7 @@ public class TitleTests
     public void J1_NewPlayerIsSentToTheTutorialMap()
     {
         using Play play = new Play();
-        play.Do("click Start Button", "wait 1.5");
-        Assert.True(Engine.SceneName == "MapTutorial" || Engine.Errors.Any(e => e.Contains("'MapTutorial'")));
+        Assert.Equal("MapTutorial", play.SceneAfter("click Start Button", "wait 1.5"));
         Assert.False(PlayerPrefs.HasKey("PlayerLevel"));
     }
 }

@@ -34,13 +34,13 @@ public class TreasureTests
         play.Do("click Open Chest Button");
         Assert.Equal(1, PlayerPrefs.GetInt("WoodenChestOwned"));
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentQuestProgress1"));
-        Assert.Contains("Quest Name Text: OPEN CHESTS", play.Show());
+        Assert.Contains("text Quest Alert Name Text: CHEST OPENER", play.Show());
         screen = play.Do("wait 1.5", "show");
         Assert.Contains("Item Name Text: SHIP PARTS TIER 1", screen);
         Assert.Contains("Item Quantity Text: " + PlayerPrefs.GetInt("ShipParttier1"), screen);
         Assert.InRange(PlayerPrefs.GetInt("ShipParttier1"), 25, 99);
 
-        screen = play.Do("click Close Button", "wait 1.5", "show");
+        screen = play.Do("click Reward Close Button", "wait 1.5", "show");
         Assert.Contains("Chest Owned Text: 1", screen);
         Assert.Contains("button Open Chest Button", screen);
         Assert.DoesNotContain("Item Name Text", screen);
@@ -109,7 +109,7 @@ public class TreasureTests
         Assert.Contains("Item Name Text: SHIP PARTS TIER 3", screen);
         Assert.InRange(PlayerPrefs.GetInt("ShipParttier3"), 1000, 1999);
 
-        screen = play.Do("click Close Button", "wait 2.5", "show");
+        screen = play.Do("click Reward Close Button", "wait 2.5", "show");
         Assert.Contains("Chest Name Text: Black Chest", screen);
         Assert.Contains("Chest Owned Text: 0", screen);
         Assert.DoesNotContain("TAP TO OPEN", screen);

@@ -70,14 +70,7 @@ namespace GameHost.Scenes
             canvas.AddComponent<EventSystem>();
             canvas.AddComponent<CanvasGroup>();
             canvas.AddComponent<Fade>();
-            GameObject loadingPanel = Scenes.Build.Prefab(() =>
-            {
-                GameObject panel = Go("Loading Panel");
-                panel.AddComponent<Animator>();
-                Text("Loading Text", panel, "LOADING");
-                return panel;
-            });
-            UI ui = Scenes.Build.Add<UI>(canvas, "_LoadingPanel", loadingPanel, "_MainCamera", camera, "_3DMenuButtonGroup", menu3D);
+            UI ui = Scenes.Build.Add<UI>(canvas, "_LoadingPanel", Scenes.Build.LoadingPanel(), "_MainCamera", camera, "_3DMenuButtonGroup", menu3D);
             canvas.AddComponent<QuestEvent>();
             NoticeSignManager notices = Scenes.Build.Add<NoticeSignManager>(canvas, "_ActiveColor", Color.red, "_InactiveColor", Color.clear);
             UINavigator navigator = canvas.AddComponent<UINavigator>();
@@ -166,7 +159,7 @@ namespace GameHost.Scenes
             Scenes.Build.Set(naming, "_ConfirmButton", Button("Name Confirm Button", namePanel, naming, "OnConfirm"));
 
             GameObject rewards = FadeGroup("Reward Manager", null, 1f);
-            Scenes.Build.Add<RewardManager>(rewards, "_RewardPanel", RewardPanel(false), "_ShipUnlockPanel", RewardPanel(true), "_TopPanelScript", top);
+            Scenes.Build.Add<RewardManager>(rewards, "_RewardPanel", Scenes.Build.RewardPanel(false), "_ShipUnlockPanel", Scenes.Build.RewardPanel(true), "_TopPanelScript", top);
 
             BuildPanels(canvas);
 
@@ -182,39 +175,6 @@ namespace GameHost.Scenes
                     panel.Play(panel.name == "Gold market Panel" || panel.name == "Diamond market Panel" ? "PanelOff(Exchange)" : "PanelOff");
             Engine.WakeLast(ui);
             Engine.WakeLast(navigator);
-        }
-
-        /// <summary>
-        /// The reward panel prefab RewardManager shows for each item received, or its ship unlock
-        /// variant with the ship's stats and ability rows.
-        /// </summary>
-        public static GameObject RewardPanel(bool shipUnlock)
-        {
-            return Scenes.Build.Prefab(() =>
-            {
-                GameObject panel = Scenes.Build.Go(shipUnlock ? "Ship Unlock Panel" : "Reward Panel");
-                panel.AddComponent<CanvasGroup>();
-                panel.AddComponent<Animator>();
-                global::RewardPanel script = panel.AddComponent<global::RewardPanel>();
-                GameObject model = Scenes.Build.Go("Item Model", panel);
-                Scenes.Build.Text("Item Name Text", panel);
-                Scenes.Build.Text("Item Quantity Text", panel);
-                if (shipUnlock)
-                {
-                    Scenes.Build.Go("Ship Model", model);
-                    Scenes.Build.Text("New Label", panel, "NEW");
-                    foreach (string stat in new[] { "Attack", "Health Point", "Speed", "Ship Type" }) Scenes.Build.Text(stat + " Text", panel);
-                    Scenes.Build.Image("Ship Type Text BG", panel);
-                    for (int i = 1; i <= 10; i++)
-                    {
-                        GameObject ability = Scenes.Build.Text("Special Ability Head Text (" + i + ")", panel).gameObject;
-                        Scenes.Build.Image("Special Ability Sign", ability);
-                        Scenes.Build.Text("Special Ability Status Text", ability);
-                    }
-                }
-                Scenes.Build.Button("Reward Close Button", panel, script, "ClosePanelAndChangeChest");
-                return panel;
-            });
         }
 
         /// <summary>The panels of jobs J9-J16, made in MainmenuPanels.cs.</summary>

@@ -13,15 +13,6 @@ namespace GameHost.Scenes
     /// </summary>
     public static partial class Mainmenu
     {
-        private static readonly string[] _QuestNames = { "DAILY CHAMPION", "HUNTER", "PIRATE HUNTER", "MUTINY BREAKER", "BOSS SLAYER",
-            "CAPTAIN", "GUNNER", "MEDIC", "WRECKER", "SHIPWRIGHT", "TREASURE HUNTER", "GOLD DIGGER", "DIAMOND DIGGER",
-            "CHEST OPENER", "EXPLORER", "SURVIVOR", "RAMMER", "SHOPPER" };
-        private static readonly string[] _QuestDescriptions = { "Complete the daily quests", "Sink enemy ships", "Sink pirate ships",
-            "Sink mutineer ships", "Defeat bosses", "Finish stages", "Sink ships by cannonball", "Collect health barrels",
-            "Smash docks and boats", "Level up a ship", "Collect chests", "Collect gold", "Collect diamonds",
-            "Open treasure chests", "Explore the seas", "Survive waves", "Ram enemy ships", "Buy chests in the store" };
-        private static readonly int[] _QuestTargets = { 3, 20, 10, 10, 2, 3, 15, 5, 5, 1, 5, 1000, 20, 3, 5, 5, 5, 1 };
-        private static readonly int[] _QuestRewards = { 1, 0, 0, 2, 5, 0, 2, 0, 3, 0, 5, 1, 0, 6, 0, 0, 4, 7 };
         private static readonly int[] _MissionRewardAmounts = { 2000, 20, 100, 100, 100, 1, 1, 1, 1, 1 };
         private const int _QuestSlots = 4;
         private const int _MissionSlots = 3;
@@ -161,15 +152,7 @@ namespace GameHost.Scenes
 
         private static void BuildQuests(GameObject canvas)
         {
-            GameObject alert = Scenes.Build.Go("Quest Alert Panel", canvas);
-            alert.AddComponent<CanvasGroup>().alpha = 0f;
-            alert.AddComponent<Fade>();
-            alert.AddComponent<AudioSource>();
-            QuestDatabase database = Scenes.Build.Add<QuestDatabase>(alert, "_QuestName", _QuestNames,
-                "_QuestSign", _QuestNames.Select(n => new Sprite(n)).ToArray(), "_QuestDescription", _QuestDescriptions,
-                "_QuestTargetAmountStart", _QuestTargets, "_QuestRewardType", _QuestRewards);
-            Scenes.Build.Add<QuestPanel>(alert, "_QuestSignImage", Scenes.Build.Image("Quest Alert Sign", alert),
-                "_QuestName", Scenes.Build.Text("Quest Alert Name Text", alert), "_QuestUpdateAudio", new AudioClip("quest update"));
+            QuestDatabase database = Scenes.Build.QuestAlertPanel(canvas).GetComponent<QuestDatabase>();
 
             GameObject panel = Panel("Quest Panel", canvas);
             GameObject[] slots = Enumerable.Range(0, _QuestSlots).Select(i => Scenes.Build.Go("Quest Slot (" + i + ")", panel)).ToArray();
@@ -238,11 +221,11 @@ namespace GameHost.Scenes
             GameObject panel = Panel("Survival Panel", canvas);
             panel.AddComponent<CanvasGroup>();
 
-            MissionData[] missions = Enumerable.Range(0, _QuestNames.Length).Select(i => new MissionData
+            MissionData[] missions = Enumerable.Range(0, Scenes.Build.QuestNames.Length).Select(i => new MissionData
             {
-                _MissionSign = new Sprite(_QuestNames[i]), _MissionSignColor = Color.white, _MissionName = _QuestNames[i],
-                _MissionDescription = _QuestDescriptions[i], _MissionTarget = _QuestTargets[i] * 2, _RewardSprite = new Sprite("reward"),
-                _RewardDatabaseType = _QuestRewards[i], _RewardAmount = _MissionRewardAmounts[_QuestRewards[i]]
+                _MissionSign = new Sprite(Scenes.Build.QuestNames[i]), _MissionSignColor = Color.white, _MissionName = Scenes.Build.QuestNames[i],
+                _MissionDescription = Scenes.Build.QuestDescriptions[i], _MissionTarget = Scenes.Build.QuestTargets[i] * 2, _RewardSprite = new Sprite("reward"),
+                _RewardDatabaseType = Scenes.Build.QuestRewards[i], _RewardAmount = _MissionRewardAmounts[Scenes.Build.QuestRewards[i]]
             }).ToArray();
             GameObject board = Scenes.Build.Go("Mission Board", panel);
             MissionSystem missionSystem = Scenes.Build.Add<MissionSystem>(board, "_MissionData", missions,

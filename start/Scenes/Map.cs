@@ -159,44 +159,14 @@ namespace GameHost.Scenes
             Go("Player Data").AddComponent<PlayerData>();
             Go("Database").AddComponent<Database>();
             Go("Campaign").AddComponent<QuestEvent>();
-            GameObject quest = Panel("Quest Alert Panel", null, 0f);
-            quest.AddComponent<AudioSource>();
-            B.Add<QuestDatabase>(quest, "_QuestName", new string[20], "_QuestSign", new Sprite[20]);
-            B.Add<QuestPanel>(quest, "_QuestSignImage", B.Image("Quest Sign Image", quest), "_QuestName", Text("Quest Name Text", quest));
+            B.QuestAlertPanel(null);
             Panel("Canvas", null, 1f);
             Go("3D Canvas");
             GameObject rewards = Panel("Reward Manager", null, 1f);
-            B.Add<RewardManager>(rewards, "_RewardPanel", RewardPanel(false), "_ShipUnlockPanel", RewardPanel(true));
+            B.Add<RewardManager>(rewards, "_RewardPanel", B.RewardPanel(false), "_ShipUnlockPanel", B.RewardPanel(true));
             GameObject receive = Panel("Ship Receive Panel", null, 0f);
             Text("Ship Name Text", receive);
             Text("Ship Description Text", receive);
-        }
-
-        /// <summary>The reward panel prefab; the ship unlock one also has the stat and ability rows.</summary>
-        private static GameObject RewardPanel(bool ship)
-        {
-            return B.Prefab(() =>
-            {
-                GameObject panel = Go(ship ? "Ship Unlock Panel" : "Reward Panel");
-                panel.AddComponent<CanvasGroup>();
-                panel.AddComponent<Animator>();
-                RewardPanel script = panel.AddComponent<RewardPanel>();
-                Go("Ship Model", Go("Item Model", panel));
-                Text("Item Name Text", panel);
-                Text("Item Quantity Text", panel);
-                B.Button("Reward Close Button", panel, script, "ClosePanelAndChangeChest");
-                if (!ship) return panel;
-                Go("New Label", panel, false);
-                foreach (string t in new[] { "Attack Text", "Health Point Text", "Speed Text", "Ship Type Text" }) Text(t, panel);
-                B.Image("Ship Type Text BG", panel);
-                for (int i = 1; i <= 10; i++)
-                {
-                    GameObject row = Text("Special Ability Head Text (" + i + ")", panel).gameObject;
-                    B.Image("Special Ability Sign", row);
-                    Text("Special Ability Status Text", row);
-                }
-                return panel;
-            });
         }
 
         // ---- the player's ship ----
@@ -364,7 +334,7 @@ namespace GameHost.Scenes
             GameObject panel = Go("Pause Panel");
             panel.AddComponent<Animator>();
             PausePanel pause = panel.AddComponent<PausePanel>();
-            pause._LoadingPanel = TextPrefab("Loading Panel", "LOADING", 0f);
+            pause._LoadingPanel = B.LoadingPanel();
             B.Button("Resume Button", panel, pause, "ResumeButtonOnClick");
             B.Set(pause, "_RestartButton", B.Button("Restart Button", panel, pause, "RestartScene"));
             B.Set(pause, "_LeaveButton", B.Button("Leave Button", panel, pause, "ChangeScene", "Mainmenu"));

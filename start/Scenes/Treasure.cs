@@ -30,7 +30,7 @@ namespace GameHost.Scenes
             CanvasGroup canvasGroup = canvas.AddComponent<CanvasGroup>();
             canvas.AddComponent<Fade>();
             canvas.AddComponent<AudioSource>();
-            UI ui = Scenes.Build.Add<UI>(canvas, "_LoadingPanel", LoadingPanel(), "_MainCamera", camera);
+            UI ui = Scenes.Build.Add<UI>(canvas, "_LoadingPanel", Scenes.Build.LoadingPanel(), "_MainCamera", camera);
             TreasureScene treasure = canvas.AddComponent<TreasureScene>();
             canvas.AddComponent<QuestEvent>();
 
@@ -56,10 +56,10 @@ namespace GameHost.Scenes
             GameObject alert = Faded(Scenes.Build.Go("Alert Panel", canvas), 0f);
             Scenes.Build.Text("Alert Head Text", alert);
             Scenes.Build.Text("Alert Description Text", alert);
-            QuestAlertPanel(Scenes.Build.Go("Alert Canvas"));
+            Scenes.Build.QuestAlertPanel(Scenes.Build.Go("Alert Canvas"));
 
             RewardManager reward = Scenes.Build.Add<RewardManager>(Scenes.Build.Go("Reward Manager"),
-                "_RewardPanel", RewardPanel(false), "_ShipUnlockPanel", RewardPanel(true), "_TopPanelScript", topPanel);
+                "_RewardPanel", Scenes.Build.RewardPanel(false), "_ShipUnlockPanel", Scenes.Build.RewardPanel(true), "_TopPanelScript", topPanel);
 
             GameObject[] chests = _Chests.Select(ChestModel).ToArray();
             Scenes.Build.Set(treasure, "_UIScript", ui);
@@ -89,17 +89,6 @@ namespace GameHost.Scenes
             return go;
         }
 
-        private static GameObject LoadingPanel()
-        {
-            return Scenes.Build.Prefab(() =>
-            {
-                GameObject panel = Scenes.Build.Go("Loading Panel");
-                panel.AddComponent<Animator>();
-                Scenes.Build.Text("Loading Text", panel, "LOADING");
-                return panel;
-            });
-        }
-
         private static GameObject ChestModel(string type)
         {
             return Scenes.Build.Prefab(() =>
@@ -108,50 +97,6 @@ namespace GameHost.Scenes
                 chest.AddComponent<MeshRenderer>();
                 chest.AddComponent<Animator>();
                 return chest;
-            });
-        }
-
-        /// <summary>Slides in when a daily quest advances; quest type 13 is opening a chest.</summary>
-        private static void QuestAlertPanel(GameObject parent)
-        {
-            GameObject panel = Faded(Scenes.Build.Go("Quest Alert Panel", parent), 0f);
-            panel.AddComponent<AudioSource>();
-            Scenes.Build.Add<QuestDatabase>(panel,
-                "_QuestName", Enumerable.Range(0, 18).Select(i => i == 13 ? "OPEN CHESTS" : "QUEST " + i).ToArray(),
-                "_QuestSign", Enumerable.Range(0, 18).Select(i => new Sprite("Quest Sign " + i)).ToArray());
-            Scenes.Build.Add<QuestPanel>(panel, "_QuestSignImage", Scenes.Build.Image("Quest Sign Image", panel),
-                "_QuestName", Scenes.Build.Text("Quest Name Text", panel), "_QuestUpdateAudio", new AudioClip("Quest Update"));
-        }
-
-        /// <summary>
-        /// The panel RewardManager shows for a reward: the item's name, amount and model; the ship
-        /// unlock panel adds the "New" label, the ship's stats and its ten ability frames.
-        /// </summary>
-        private static GameObject RewardPanel(bool ship)
-        {
-            return Scenes.Build.Prefab(() =>
-            {
-                GameObject panel = Scenes.Build.Go(ship ? "Ship Unlock Panel" : "Reward Panel");
-                panel.AddComponent<CanvasGroup>();
-                panel.AddComponent<Animator>();
-                RewardPanel script = panel.AddComponent<RewardPanel>();
-                GameObject model = Scenes.Build.Go("Item Model", panel);
-                Scenes.Build.Text("Item Name Text", panel);
-                Scenes.Build.Text("Item Quantity Text", panel);
-                Scenes.Build.Button("Close Button", panel, script, "ClosePanelAndChangeChest");
-                if (!ship) return panel;
-                Scenes.Build.Go("Ship Model", model);
-                Scenes.Build.Text("New Label", panel, "NEW");
-                foreach (string stat in new[] { "Attack Text", "Health Point Text", "Speed Text" }) Scenes.Build.Text(stat, panel);
-                Scenes.Build.Image("Ship Type Text BG", panel);
-                Scenes.Build.Text("Ship Type Text", panel);
-                for (int i = 1; i <= 10; i++)
-                {
-                    GameObject ability = Scenes.Build.Text("Special Ability Head Text (" + i + ")", panel).gameObject;
-                    Scenes.Build.Image("Special Ability Sign", ability);
-                    Scenes.Build.Text("Special Ability Status Text", ability);
-                }
-                return panel;
             });
         }
     }

@@ -134,7 +134,6 @@ namespace UnityEngine
         private float _Alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
 
         public float alpha { get { return _Alpha; } set { _Alpha = Mathf.Clamp01(value); } }
     }
@@ -146,8 +145,6 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
-        public bool isStopped;
         internal Vector3 _Destination;
         internal bool _HasPath;
 
@@ -162,10 +159,9 @@ namespace UnityEngine.AI
 
         private void Update()
         {
-            if (!_HasPath || isStopped) return;
+            if (!_HasPath) return;
             Vector3 to = _Destination - transform.position;
             to.y = 0;
-            if (to.magnitude <= stoppingDistance) return;
             transform.position = Vector3.MoveTowards(transform.position, new Vector3(_Destination.x, transform.position.y, _Destination.z), speed * Time.deltaTime);
             if (to.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(to);
         }

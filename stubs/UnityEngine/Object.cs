@@ -278,7 +278,6 @@ namespace UnityEngine
 
         public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
         public void Translate(Vector3 translation) { position += rotation * translation; }
-        public void Rotate(Vector3 eulers) { _LocalRotation = _LocalRotation * Quaternion.Euler(eulers); }
 
         public IEnumerator GetEnumerator() { return _Children.ToList().GetEnumerator(); }
     }

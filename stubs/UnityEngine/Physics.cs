@@ -94,10 +94,10 @@ namespace UnityEngine
         private static readonly HashSet<(int, int)> _IgnoredLayers = new HashSet<(int, int)>();
 
         /// <summary>The project's layer collision matrix: pairs of these layers never touch.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore) { _IgnoredLayers.Add((layer1, layer2)); _IgnoredLayers.Add((layer2, layer1)); }
-            else { _IgnoredLayers.Remove((layer1, layer2)); _IgnoredLayers.Remove((layer2, layer1)); }
+            _IgnoredLayers.Add((layer1, layer2));
+            _IgnoredLayers.Add((layer2, layer1));
         }
 
         internal static void Reset() { _Contacts = new HashSet<(Collider, Collider)>(); }

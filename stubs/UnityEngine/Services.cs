@@ -81,7 +81,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A real store of ints, floats and strings, kept in a JSON file.</summary>
+    /// <summary>A real store of ints and strings, kept in a JSON file.</summary>
     public static class PlayerPrefs
     {
         private static Dictionary<string, object> _Values = new Dictionary<string, object>();
@@ -95,8 +95,7 @@ namespace UnityEngine
             _Values = new Dictionary<string, object>();
             if (path == null || !File.Exists(path) || new FileInfo(path).Length == 0) return;
             foreach (var p in JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path)))
-                _Values[p.Key] = p.Value[0] == "int" ? int.Parse(p.Value[1], CultureInfo.InvariantCulture)
-                    : p.Value[0] == "float" ? float.Parse(p.Value[1], CultureInfo.InvariantCulture) : (object)p.Value[1];
+                _Values[p.Key] = p.Value[0] == "int" ? int.Parse(p.Value[1], CultureInfo.InvariantCulture) : (object)p.Value[1];
         }
 
         private static void Set(string key, object value) { _Values[key] = value; _Dirty = true; }
@@ -118,7 +117,7 @@ namespace UnityEngine
         {
             if (!_Dirty || _Path == null) return;
             File.WriteAllText(_Path, JsonSerializer.Serialize(_Values.ToDictionary(p => p.Key,
-                p => new[] { p.Value is int ? "int" : p.Value is float ? "float" : "string", Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
+                p => new[] { p.Value is int ? "int" : "string", Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
             _Dirty = false;
         }
 

@@ -146,7 +146,6 @@ namespace UnityEngine.UI
             {
                 CanvasGroup g = t.gameObject.GetComponent<CanvasGroup>();
                 if (g != null && g.enabled && !g.interactable) return false;
-                if (g != null && g.ignoreParentGroups) break;
             }
             return true;
         }
@@ -170,16 +169,14 @@ namespace UnityStandardAssets.Utility
 {
     using UnityEngine;
 
-    /// <summary>Stand-in: moves and turns its object each frame by its speeds, in its own space.</summary>
+    /// <summary>Stand-in: moves its object each frame by its speed, in its own space.</summary>
     public class AutoMoveAndRotate : MonoBehaviour
     {
         public Vector3 moveUnitsPerSecond;
-        public Vector3 rotateDegreesPerSecond;
 
         private void Update()
         {
             transform.Translate(moveUnitsPerSecond * Time.deltaTime);
-            transform.Rotate(rotateDegreesPerSecond * Time.deltaTime);
         }
     }
 }
