@@ -134,6 +134,7 @@ namespace GameHost
             List<GameObject> active = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList();
             List<GameObject> shown = active.Where(g => !Hidden(g)).ToList();
             NoticeSignManager notices = active.Select(g => g.GetComponent<NoticeSignManager>()).FirstOrDefault(n => n != null);
+            Color? lit = notices == null ? (Color?)null : Build.Get<Color>(notices, "_ActiveColor");
             StringBuilder sb = new StringBuilder("scene: " + Engine.SceneName);
             foreach (GameObject go in active)
             {
@@ -142,7 +143,7 @@ namespace GameHost
                 Text text = go.GetComponent<Text>();
                 if (!hidden && text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append("\ntext ").Append(path).Append(": ").Append(text.text.Replace("\n", " / "));
                 Image badge = go.GetComponent<Image>();
-                if (!hidden && badge != null && notices != null && go.name.EndsWith(" Notice Sign") && badge.color == Build.Get<Color>(notices, "_ActiveColor"))
+                if (!hidden && badge != null && lit.HasValue && go.name.EndsWith(" Notice Sign") && badge.color == lit.Value)
                     sb.Append("\nbadge ").Append(path);
                 Animator animator = go.GetComponent<Animator>();
                 if (animator != null && (animator.CurrentState != "" || animator.Parameters.Count > 0))

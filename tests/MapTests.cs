@@ -168,11 +168,17 @@ public class MapTests
         Assert.True(ship._HealthPoint < hp);
     }
 
+    /// <summary>Taps the screen where that point of the world is seen.</summary>
+    private static void Tap(Play play, Vector3 world)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(world);
+        play.Do(FormattableString.Invariant($"press {at.x} {at.y}"), "release");
+    }
+
     /// <summary>Taps the sea at x, dz ahead of the ship, as a player steers.</summary>
     private static void SteerTo(Play play, float x, float dz)
     {
-        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(x, -4, Find("Player").transform.position.z + dz));
-        play.Do(FormattableString.Invariant($"press {at.x} {at.y}"), "release");
+        Tap(play, new Vector3(x, -4, Find("Player").transform.position.z + dz));
     }
 
     [Fact]
@@ -213,8 +219,8 @@ public class MapTests
     {
         using Play play = Stage(1);
         play.Do("wait 12");
-        Vector3 at = Camera.main.WorldToScreenPoint(Find("Relic 1").transform.position);
-        play.Do(FormattableString.Invariant($"press {at.x} {at.y}"), "release", "wait 3");
+        Tap(play, Find("Relic 1").transform.position);
+        play.Do("wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("Relic1"));
         Assert.Contains("Relic found", play.Show());
         Enemy pirate = Find("Enemy Pirate 1").GetComponent<Enemy>();

@@ -83,10 +83,7 @@ namespace GameHost.Scenes
         /// <summary>A panel shown through its CanvasGroup alpha and faded by Fade.</summary>
         public static GameObject Panel(string name, GameObject parent, float alpha, bool active = true)
         {
-            GameObject go = Go(name, parent, active);
-            go.AddComponent<CanvasGroup>().alpha = alpha;
-            go.AddComponent<Fade>();
-            return go;
+            return B.Faded(Go(name, parent, active), alpha);
         }
 
         public static void SetAll(object target, params object[] fields)

@@ -39,8 +39,8 @@ namespace GameHost.Scenes
             TopPanel topPanel = Scenes.Build.Add<TopPanel>(top, "_PlayerLevelBar", Scenes.Build.Image("Player Level Bar", top),
                 "_PlayerName", Scenes.Build.Text("Player Name Text", top), "_PlayerLevel", Scenes.Build.Text("Player Level Text", top),
                 "_PlayerGold", Scenes.Build.Text("Player Gold Text", top), "_PlayerDiamond", Scenes.Build.Text("Player Diamond Text", top));
-            Faded(Scenes.Build.Button("Back Button", top, topPanel, "BackButtonOnClick").gameObject, 0f);
-            Faded(Scenes.Build.Button("Setting Button", top, topPanel, "SettingButtonOnClick").gameObject, 0f);
+            Scenes.Build.Faded(Scenes.Build.Button("Back Button", top, topPanel, "BackButtonOnClick").gameObject, 0f);
+            Scenes.Build.Faded(Scenes.Build.Button("Setting Button", top, topPanel, "SettingButtonOnClick").gameObject, 0f);
 
             Text chestName = Scenes.Build.Text("Chest Name Text", canvas);
             Text chestOwned = Scenes.Build.Text("Chest Owned Text", canvas);
@@ -51,9 +51,9 @@ namespace GameHost.Scenes
             guide.AddComponent<CanvasGroup>();
             Scenes.Build.Text("Guide Text", guide, "TAP TO OPEN");
             Scenes.Build.Button("Find More Chest Button", canvas, treasure, "FindMoreChestButtonOnClick");
-            GameObject findMore = Faded(Scenes.Build.Go("Find More Chest Panel", canvas), 0f);
+            GameObject findMore = Scenes.Build.Faded(Scenes.Build.Go("Find More Chest Panel", canvas), 0f);
             Scenes.Build.Text("Find More Chest Text", findMore, "Win chests in CAMPAIGN and WANTED.");
-            GameObject alert = Faded(Scenes.Build.Go("Alert Panel", canvas), 0f);
+            GameObject alert = Scenes.Build.Faded(Scenes.Build.Go("Alert Panel", canvas), 0f);
             Scenes.Build.Text("Alert Head Text", alert);
             Scenes.Build.Text("Alert Description Text", alert);
             Scenes.Build.QuestAlertPanel(Scenes.Build.Go("Alert Canvas"));
@@ -79,14 +79,6 @@ namespace GameHost.Scenes
             Scenes.Build.Set(treasure, "_GuidePanel", guide);
             foreach (string clip in new[] { "_ChestOpening", "_ChestUnlocking", "_ChestChanging" })
                 Scenes.Build.Set(treasure, clip, new AudioClip(clip));
-        }
-
-        /// <summary>Adds a CanvasGroup at that alpha and a Fade to the object.</summary>
-        private static GameObject Faded(GameObject go, float alpha)
-        {
-            go.AddComponent<CanvasGroup>().alpha = alpha;
-            go.AddComponent<Fade>();
-            return go;
         }
 
         private static GameObject ChestModel(string type)
