@@ -494,41 +494,41 @@ public class GameController : MonoBehaviour {
 	void ReceiveItemFromAd(){
 		int _AmountType = 0;
 
-		// Pack slots 1-7 are fixed per currency or chest. Only the count of filled slots is passed
-		// on, so the slots must already be in order.
+		// The filled currencies and chests take pack slots 1, 2, ... in turn, so the pack shows
+		// them all with no gap.
 		if (_GoldCollected > 0) {
-			RewardManager.Instance._ItemType [1] = 0;
-			RewardManager.Instance._ItemAmount [1] = _GoldCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 0;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _GoldCollected;
 			_AmountType++;
 		} 
 		if (_DiamondCollected > 0) {
-			RewardManager.Instance._ItemType [2] = 1;
-			RewardManager.Instance._ItemAmount [2] = _DiamondCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 1;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _DiamondCollected;
 			_AmountType++;
 		} 
 		if (_WoodenChestCollected > 0) {
-			RewardManager.Instance._ItemType [3] = 5;
-			RewardManager.Instance._ItemAmount [3] = _WoodenChestCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 5;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _WoodenChestCollected;
 			_AmountType++;
 		} 
 		if (_BronzeChestCollected > 0) {
-			RewardManager.Instance._ItemType [4] = 6;
-			RewardManager.Instance._ItemAmount [4] = _BronzeChestCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 6;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _BronzeChestCollected;
 			_AmountType++;
 		} 
 		if (_SilverChestCollected > 0) {
-			RewardManager.Instance._ItemType [5] = 7;
-			RewardManager.Instance._ItemAmount [5] = _SilverChestCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 7;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _SilverChestCollected;
 			_AmountType++;
 		} 
 		if (_GoldenChestCollected > 0) {
-			RewardManager.Instance._ItemType [6] = 8;
-			RewardManager.Instance._ItemAmount [6] = _GoldenChestCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 8;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _GoldenChestCollected;
 			_AmountType++;
 		} 
 		if (_BlackChestCollected > 0) {
-			RewardManager.Instance._ItemType [7] = 9;
-			RewardManager.Instance._ItemAmount [7] = _BlackChestCollected;
+			RewardManager.Instance._ItemType [_AmountType + 1] = 9;
+			RewardManager.Instance._ItemAmount [_AmountType + 1] = _BlackChestCollected;
 			_AmountType++;
 		}
 		if (_AmountType > 0) {
@@ -638,18 +638,17 @@ public class GameController : MonoBehaviour {
 		}
 		if (_EliminatorComplete == true) {
 			_ItemPackAmount++;
-			// The gold credited here (stage*1500) differs from the amount shown in the reward pack
-			// (stage*1000+500). The two match only at stage 1.
+			// The pack shows the gold credited here, stage*1500, as the challenge panel advertises.
 			PlayerData.Instance.ReceiveItem (Database.Instance._ItemPlayerPrefsName [0], (_PlayingStage * 1500));
 			RewardManager.Instance._ItemType [_ItemPackAmount] = 0;
-			RewardManager.Instance._ItemAmount [_ItemPackAmount] = (_PlayingStage * 1000) + (500);
+			RewardManager.Instance._ItemAmount [_ItemPackAmount] = (_PlayingStage * 1500);
 		}
 		if (_Untouchable == true) {
 			_ItemPackAmount++;
-			// The gold credited here is stage*3000, but the pack shows stage*1000+500.
+			// The pack shows the gold credited here, stage*3000.
 			PlayerData.Instance.ReceiveItem (Database.Instance._ItemPlayerPrefsName [0], (_PlayingStage * 3000));
 			RewardManager.Instance._ItemType [_ItemPackAmount] = 0;
-			RewardManager.Instance._ItemAmount [_ItemPackAmount] = (_PlayingStage * 1000) + (500);
+			RewardManager.Instance._ItemAmount [_ItemPackAmount] = (_PlayingStage * 3000);
 		}
 		if (_PlayingStage == 3 && PlayerPrefs.GetInt("SpecialItem001") < 1) {
 			_ItemPackAmount++;
@@ -716,8 +715,7 @@ public class GameController : MonoBehaviour {
 
 		for(int i=1; i <= _EnemyManager._SurvivalWaveCleared; i++){
 			// Each wave i maps to a bucket by i/2 (integer division): waves 1-3 fill bucket 1, 4-5
-			// fill 2, 6-7 fill 3, and 8-9 fill 4. A quotient of 5 (waves 10-11) falls back to 1,
-			// and 12 and above go to 5.
+			// fill 2, 6-7 fill 3, 8-9 fill 4, and 10 and above go to 5.
 			_CheckMaximumStarReachInCurrentStage = i / 2;
 
 			if (_CheckMaximumStarReachInCurrentStage <= 1) {
@@ -728,21 +726,20 @@ public class GameController : MonoBehaviour {
 				_ItemAmount[3]++;
 			} else if (_CheckMaximumStarReachInCurrentStage <= 4) {
 				_ItemAmount[4]++;
-			} else if (_CheckMaximumStarReachInCurrentStage > 5) {
+			} else if (_CheckMaximumStarReachInCurrentStage >= 5) {
 				_ItemAmount[5]++;
 			} else {
 				_ItemAmount[1]++;
 			}
 		}
 
-		// Every non-empty bucket grants just 1 item, whatever its count. The pack slot equals the
-		// item index, and the amount is added to whatever the slot already holds.
+		// Every non-empty bucket grants its count of items. The pack slot equals the item index.
 		for (int i = 1; i < _ItemAmount.Length; i++) {
 			if (_ItemAmount [i] > 0) {
 				_ItemPackAmount++;
-				PlayerData.Instance.ReceiveItem (Database.Instance._ItemPlayerPrefsName [i], 1);
+				PlayerData.Instance.ReceiveItem (Database.Instance._ItemPlayerPrefsName [i], _ItemAmount [i]);
 				RewardManager.Instance._ItemType [i] = i;
-				RewardManager.Instance._ItemAmount [i] += 1;
+				RewardManager.Instance._ItemAmount [i] = _ItemAmount [i];
 			}
 		}
 			
@@ -1047,7 +1044,9 @@ public class GameController : MonoBehaviour {
 		_CampaignButtomPanel.SetActive(true);
 
 		UpdateStageChallengeUI();
-		CampaignReceiveReward ();
+		if (_IsWin == true) {
+			CampaignReceiveReward ();
+		}
 		_ScoreUI = _Score;
 	}
 

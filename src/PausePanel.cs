@@ -34,7 +34,7 @@ public class PausePanel : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && !GameController._GameEnd)
+        if (Input.GetKeyDown(KeyCode.Escape) && !GameController._GameEnd && !_Loading)
         {
             // Only a time scale of exactly 1 counts as running, so Escape pauses. Any other value
             // makes Escape resume.

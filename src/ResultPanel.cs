@@ -54,9 +54,9 @@ public class ResultPanel : MonoBehaviour
 
 	public void PlayStarSound (int num)
 	{
-		// Plays the star sound only while the star index is at least _StarUnlocked, e.g. with
-		// _StarUnlocked 2, calls for 2 and 3 play and 1 stays silent.
-		if (_GameControllerScript._StarUnlocked <= num) {
+		// Plays the star sound only for an unlocked star, e.g. with _StarUnlocked 2, calls for 1
+		// and 2 play and 3 stays silent.
+		if (num <= _GameControllerScript._StarUnlocked) {
 			GetComponent<AudioSource> ().PlayOneShot (_StarUnlockedSound);
 		}
 	}

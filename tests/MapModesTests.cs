@@ -97,7 +97,7 @@ public class MapModesTests
     }
 
     [Fact]
-    public void J29_DeathShowsTheSurvivalResultPaysAnItemForEachWaveBucketAndTheMenuOffersANewRun()
+    public void J29_DeathShowsTheSurvivalResultPaysEachWaveBucketItsWaveCountAndTheMenuOffersANewRun()
     {
         using Play play = new Play("PlayerName", "Ann", "PlayerLevel", 10, "CurrentStage", 8, "ShipInUse", 101, "PlayingMode", 2,
             "SurvivalWaveCleared", 6, "SurvivalHealthPoint", 20, "SurvivalSailor", 100, "SurvivalScore", 5000, "SurvivalHighscore", 4000,
@@ -115,8 +115,8 @@ public class MapModesTests
         Assert.Equal(1, PlayerPrefs.GetInt("SurvivalEnd"));
         play.Do("wait 4.5");
         int collected = Find<GameController>("UI")._DiamondCollected;
-        Assert.Equal(10 + collected + 1, PlayerPrefs.GetInt("PlayerDiamond"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ShipParttier1"));
+        Assert.Equal(10 + collected + 3, PlayerPrefs.GetInt("PlayerDiamond"));
+        Assert.Equal(2, PlayerPrefs.GetInt("ShipParttier1"));
         Assert.Equal(1, PlayerPrefs.GetInt("ShipParttier2"));
         Assert.Equal(0, PlayerPrefs.GetInt("ShipParttier3"));
         Assert.Equal(0, PlayerPrefs.GetInt("SurvivalWaveCleared"));

@@ -78,6 +78,7 @@ public class MapTests
         Assert.Contains("button Retry Button", screen);
         Assert.DoesNotContain("Next Button", screen);
         Assert.Equal(3, PlayerPrefs.GetInt("CurrentStage"));
+        Assert.Equal(0, PlayerPrefs.GetInt("StageReward2"));
         play.Do("click Retry Button", "wait 3.1");
         Assert.Equal("Map002", Engine.SceneName);
         Assert.False(Ship()._PlayerDie);
