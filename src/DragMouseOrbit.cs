@@ -39,8 +39,10 @@ public class DragMouseOrbit : MonoBehaviour {
 			_Android = true;
 		}
 
-		// Starting angles come from the camera's current rotation so the first frame does not
-		// jump.
+		// Starting angles and pose come from the camera's current transform so the first frame
+		// does not jump, and the camera holds its pose until a target is set.
+		position = transform.position;
+		rotation = transform.rotation;
 		Vector3 angles = transform.eulerAngles;
 		rotationYAxis = angles.y;
 		rotationXAxis = angles.x;
@@ -82,22 +84,24 @@ public class DragMouseOrbit : MonoBehaviour {
 
 			distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
 
-			RaycastHit hit;
-			// When geometry lies between target and camera, the hit distance is taken off so the
-			// camera moves toward the target.
-			if (Physics.Linecast (target.position, transform.position, out hit)) {
-				distance -=hit.distance;
-			}
 			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
 
 			position = rotation * negDistance + new Vector3(target.position.x, target.position.y + OffsetY, target.position.z);
+
+			RaycastHit hit;
+			// When geometry lies between target and the camera's place, the camera stands where the
+			// line meets it; the zoom distance is kept for when the view is clear again.
+			if (Physics.Linecast (target.position, position, out hit)) {
+				position = hit.point;
+			}
 
 			// Decays momentum so the orbit keeps drifting briefly after the drag ends.
 			velocityX = Mathf.Lerp(velocityX, 0, Time.deltaTime * smoothTime);
 			velocityY = Mathf.Lerp(velocityY, 0, Time.deltaTime * smoothTime);
 		}
 
-		// Runs even without a target, easing toward the last computed pose.
+		// Runs even without a target, easing toward the last computed pose (the start pose until
+		// a target is set).
 		MoveToTarget();
 	}
 

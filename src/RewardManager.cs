@@ -144,7 +144,7 @@ public class RewardManager : MonoBehaviour
 			probabilitySum += itemChance [j];
 		}
 		//Random sum probability to get the item type
-		int randomProbability = UnityEngine.Random.RandomRange (1, probabilitySum);
+		int randomProbability = UnityEngine.Random.RandomRange (1, probabilitySum + 1);
 		int checkProbability = 0;
 		// Walks the running total until it reaches the roll; with chest 1 a roll of 1 to 100 gives
 		// index 0 and 101 to 105 gives index 1.
@@ -164,10 +164,10 @@ public class RewardManager : MonoBehaviour
 
 		Debug.Log("Random reward "+randomProbability+" RWI/ "+probabilitySum+" TW");
 
-		// The int Random.Range excludes the maximum, so gold from chest 1 is 25 to 99; ships with
-		// 1 and 1 always give 1.
+		// The int Random.Range excludes its upper bound, so one is added: gold from chest 1 is 25
+		// to 100; ships with 1 and 1 always give 1.
 		RecieveItemAndSave (itemTypeArray [rewardType]            //Type of the item
-			                   , Random.Range (itemMinimum[rewardType],itemMaximum[rewardType]));                       //Amount of the item
+			                   , Random.Range (itemMinimum[rewardType],itemMaximum[rewardType] + 1));                       //Amount of the item
 	}
 
 	public void OnPurchaseSuccess(int packageNumber)
@@ -239,9 +239,7 @@ public class RewardManager : MonoBehaviour
 		//Reposition object
 		ChangeGameObjectLayer (_RecievedItemObject, 14); //SUI = 14
 		_RecievedItemObject.transform.localPosition = new Vector3 (0, 0, 0);
-		// An all-zero quaternion is not a valid rotation; the object's rotation is set from it as
-		// written.
-		_RecievedItemObject.transform.rotation = new Quaternion (0, 0, 0, 0);
+		_RecievedItemObject.transform.rotation = Quaternion.identity;
 		_RecievedItemObject.transform.localScale = new Vector3 (1f, 1f, 1f);
 
 
@@ -386,8 +384,9 @@ public class RewardManager : MonoBehaviour
 	{
 		Debug.Log ("_CurrentItemNumber/ItemAmount Length ="+(_CurrentItemNumber+1)+"/"+ _ItemAmount.Length);
 
-		//Destory current panel and recieve next item if there are new item to recieve
-		if (_ItemAmount [_CurrentItemNumber+1] > 0) {
+		//Destory current panel and recieve next item if there are new item to recieve; the ninth
+		// item is the last slot of the pack.
+		if (_CurrentItemNumber + 1 < _ItemAmount.Length && _ItemAmount [_CurrentItemNumber+1] > 0) {
 			if (_ItemAmount [_CurrentItemNumber+1] > 0) {
 
 				_CurrentItemNumber += 1;

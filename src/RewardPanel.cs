@@ -32,8 +32,11 @@ public class RewardPanel : MonoBehaviour
 
 	public void ClosePanel ()
 	{
-		GetComponent<Animator> ().SetBool ("PanelOff", true);
-		StartCoroutine (WaitForDestroy ());
+		if (!_Closing) {
+			_Closing = true;
+			GetComponent<Animator> ().SetBool ("PanelOff", true);
+			StartCoroutine (WaitForDestroy ());
+		}
 	}
 
 	IEnumerator WaitForChestAndDestroy ()
@@ -44,8 +47,9 @@ public class RewardPanel : MonoBehaviour
 
 		//When all item is recieve
 		if (Application.loadedLevelName == "Treasure") {//Receive items in the treasure scene
-			// A non-zero amount in the next slot means the pack still has items to show.
-			if (_RewardManagerScript._ItemAmount [_RewardManagerScript._CurrentItemNumber + 1] > 0) {
+			// A non-zero amount in the next slot means the pack still has items to show; the ninth
+			// item is the last slot of the pack.
+			if (_RewardManagerScript._CurrentItemNumber + 1 < _RewardManagerScript._ItemAmount.Length && _RewardManagerScript._ItemAmount [_RewardManagerScript._CurrentItemNumber + 1] > 0) {
 				_RewardManagerScript.CallNextItem ();
 			} else {
 				// In the treasure scene the chest is reset once the pack ends, and the canvas is
@@ -55,7 +59,7 @@ public class RewardPanel : MonoBehaviour
 				_RewardManagerScript.ResetItemArray ();
 			}
 		} else {
-			if (_RewardManagerScript._ItemAmount [_RewardManagerScript._CurrentItemNumber + 1] > 0) {
+			if (_RewardManagerScript._CurrentItemNumber + 1 < _RewardManagerScript._ItemAmount.Length && _RewardManagerScript._ItemAmount [_RewardManagerScript._CurrentItemNumber + 1] > 0) {
 				_RewardManagerScript.CallNextItem ();
 			} else {
 				ShowCanvas ();

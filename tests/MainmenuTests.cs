@@ -155,6 +155,25 @@ public class MainmenuTests
     }
 
     [Fact]
+    public void J4_AnObstacleNearTheOrbitCameraBringsItToTheObstacleAndKeepsTheZoom()
+    {
+        using Play play = Menu(Captain);
+        play.Do("click Shipyard Button", "wait 3");
+        Transform camera = GameObject.Find("Main Camera").transform;
+        Vector3 ship = camera.GetComponent<DragMouseOrbit>().target.position;
+        float clear = Vector3.Distance(ship, camera.position);
+        GameObject obstacle = new GameObject("Obstacle");
+        obstacle.transform.position = Vector3.Lerp(ship, camera.position, 0.8f);
+        obstacle.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+
+        play.Do("wait 3");
+        Assert.InRange(Vector3.Distance(ship, camera.position), clear * 0.6f, clear * 0.8f);
+        UnityEngine.Object.Destroy(obstacle);
+        play.Do("wait 3");
+        Assert.InRange(Vector3.Distance(ship, camera.position), clear - 1f, clear + 1f);
+    }
+
+    [Fact]
     public void J4_StoreTabsSwitchTheMarketPanels()
     {
         using Play play = Menu(Captain);

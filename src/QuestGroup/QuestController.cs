@@ -296,7 +296,7 @@ namespace QuestGroup
 
         /// <summary>
         /// A slot bound to a stage only advances when the type matches and the player is in that
-        /// stage. A slot with stage 0 advances on any call, whatever questType is.
+        /// stage. A slot with stage 0 advances in any stage when the type matches.
         /// </summary>
         public void IncreaseQuestProgress(int questType)
         {
@@ -309,7 +309,7 @@ namespace QuestGroup
                         UpdateProgress(i, 1);
                     }
                 }
-                else
+                else if (questType == PlayerPrefs.GetInt("CurrentQuestType" + i))
                 {
                     UpdateProgress(i, 1);
                 }
@@ -485,8 +485,8 @@ namespace QuestGroup
 
         /// <summary>
         /// The amounts scale with the player level. At level 3, gold is 500 + 3000 = 3500, diamonds
-        /// are 5 + 9 = 14, and parts are 5 + 75 = 80. Treasures use integer division before
-        /// CeilToInt, so level 25 gives 1 + 2 = 3. Any unknown type falls back to level × 1000
+        /// are 5 + 9 = 14, and parts are 5 + 75 = 80. Treasures round the level / 10 up, so
+        /// level 25 gives 1 + 3 = 4. Any unknown type falls back to level × 1000
         /// gold.
         /// </summary>
         int RewardCalculate(int rewardType)
@@ -514,23 +514,23 @@ namespace QuestGroup
             }
             else if (rewardType == 5)
             {
-                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10);//Wooden Treasure
+                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10f);//Wooden Treasure
             }
             else if (rewardType == 6)
             {
-                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10);//Bronze Treasure
+                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10f);//Bronze Treasure
             }
             else if (rewardType == 7)
             {
-                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10);//Silver Treasure
+                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10f);//Silver Treasure
             }
             else if (rewardType == 8)
             {
-                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10);//Golden Treasure
+                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10f);//Golden Treasure
             }
             else if (rewardType == 9)
             {
-                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10);//Black Treasure
+                _RewardAmount = 1 + Mathf.CeilToInt(_PlayerLevel / 10f);//Black Treasure
             }
             else
             {
