@@ -48,6 +48,11 @@ public class BGMSource : MonoBehaviour {
         // GetInt returns 0 for a missing key, so music stays muted until "BGM" is saved as 1.
         if (PlayerPrefs.GetInt("BGM") == 1)
         {
+            // Music muted at load never got a track, so unmuting starts the first one.
+            if (_IsMuted && GetComponent<AudioSource>().clip == null && _BGMList.Length > 0)
+            {
+                ChangeBGM(0);
+            }
             _IsMuted = false;
             GetComponent<AudioSource>().volume = _MaxVolume;
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using UnityStandardAssets.Utility;
 
 /// <summary>
@@ -236,14 +237,14 @@ public class EntrySystem : MonoBehaviour
             PlayerPrefs.GetString(_LastActiveDateTimeKeyName) == null)
         {
             // A first run stores now, so the difference below is 0 and nothing resets.
-            PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, Convert.ToString(DateTime.Now));
+            PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
         }
 
         // Last date open
         string _lastDateOpen = PlayerPrefs.GetString(_LastActiveDateTimeKeyName);
 
         // equal Last date open value
-        DateTime _oDate = Convert.ToDateTime(_lastDateOpen);
+        DateTime _oDate = Convert.ToDateTime(_lastDateOpen, CultureInfo.InvariantCulture);
 
         // Now date
         DateTime _now = DateTime.Now;
@@ -253,7 +254,7 @@ public class EntrySystem : MonoBehaviour
 
         // The timestamp is saved before returning, so a second call on the same day reports no
         // change. Abs means a clock set backwards also counts.
-        PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, Convert.ToString(DateTime.Now));
+        PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
 
         // x where we away
         if (_timeInt >= 1)        

@@ -261,23 +261,22 @@ public class MissionSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Compares day-of-month only and always saves the current time, so any other date number
-    /// counts as a new day.
+    /// Compares calendar dates and always saves the current time, so any other date counts as a
+    /// new day.
     /// </summary>
     private bool CheckDifferenceDate()
     {
         if (!PlayerPrefs.HasKey(_LastActiveDateTimeKeyName) || PlayerPrefs.GetString(_LastActiveDateTimeKeyName) == string.Empty || PlayerPrefs.GetString(_LastActiveDateTimeKeyName) == null)
         {
             // The first run saves the current time, so the difference is 0 and nothing resets.
-            PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, System.Convert.ToString(System.DateTime.Now));
+            PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, System.Convert.ToString(System.DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         string lastActiveDateTime = PlayerPrefs.GetString(_LastActiveDateTimeKeyName);
-        System.DateTime lastDateTimeConvert = System.Convert.ToDateTime(lastActiveDateTime);
+        System.DateTime lastDateTimeConvert = System.Convert.ToDateTime(lastActiveDateTime, System.Globalization.CultureInfo.InvariantCulture);
         System.DateTime nowDateTimeConvert = System.DateTime.Now;
-        // Different months with the same day number read as 0, for example the 5th of two months.
-        int differenceDate = Mathf.Abs(nowDateTimeConvert.Day - lastDateTimeConvert.Day);
-        PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, System.Convert.ToString(System.DateTime.Now));
+        int differenceDate = Mathf.Abs((nowDateTimeConvert.Date - lastDateTimeConvert.Date).Days);
+        PlayerData.Instance.SaveString(_LastActiveDateTimeKeyName, System.Convert.ToString(System.DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
         if (differenceDate >= 1)
         {
             return true;

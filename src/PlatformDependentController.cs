@@ -7,11 +7,14 @@ public class PlatformDependentController : MonoBehaviour
     private GameObject[] _TargetGOJ;
 
     /// <summary>
-    /// Every non-null target is turned off on Awake. Null entries in the array are skipped.
+    /// On iOS every non-null target is turned off on Awake. Null entries in the array are skipped.
     /// </summary>
     private void Awake()
     {
-        SetActive(false);
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            SetActive(false);
+        }
     }
 
     private void SetActive(bool enable)

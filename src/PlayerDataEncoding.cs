@@ -266,8 +266,8 @@ public class PlayerDataEncoding : MonoBehaviour {
 
         // Score
         int stageAmount = 16;
-        // ScoreStage gets no length check, unlike the other arrays, so a short or missing array in
-        // the JSON throws here.
+        if (playerArray[0].ScoreStage == null || playerArray[0].ScoreStage.Length < stageAmount + 1)
+            System.Array.Resize(ref playerArray[0].ScoreStage, stageAmount + 1);
         for (int i = 1; i <= stageAmount; i++) {
             PlayerPrefs.SetInt("ScoreStage" + i, playerArray[0].ScoreStage[i]);
         }

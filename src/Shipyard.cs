@@ -380,8 +380,8 @@ public class Shipyard : MonoBehaviour
 		if (PlayerPrefs.GetInt ("ShipLevel" + _ShipDataScript._ShipNumber) <= 0 && 
 		    PlayerPrefs.GetInt ("PlayerLevel") >= _ShipDataScript._PlayerLevelToUnlock)
 		{
-			_BuyShipButtonByGold.GetComponent<Button>().interactable = false;
-			_BuyShipButtonByDiamond.GetComponent<Button>().interactable = false;
+			_BuyShipButtonByGold.GetComponent<Button>().interactable = true;
+			_BuyShipButtonByDiamond.GetComponent<Button>().interactable = true;
 			_SelectButton.GetComponent<Button> ().interactable = false;
 			_ShipLevelUpButton.GetComponent<Button> ().interactable = false;
 			_ShipConditionToUnlock.text = "Unlock at Captain level " + _ShipDataScript._PlayerLevelToUnlock;
@@ -512,17 +512,17 @@ public class Shipyard : MonoBehaviour
 		//Convert ship number to ship item number
 		if (shipNumber >= 300)
 		{
-			_ShipItemNumber = shipNumber - 300 + Database.Instance.ShipItemStartNumberTier3;
+			_ShipItemNumber = shipNumber - 301 + Database.Instance.ShipItemStartNumberTier3;
 		} 
 
 		else if (shipNumber >= 200)
 		{
-			_ShipItemNumber = shipNumber - 200 + Database.Instance.ShipItemStartNumberTier2;
+			_ShipItemNumber = shipNumber - 201 + Database.Instance.ShipItemStartNumberTier2;
 		}
 
 		else
 		{
-			_ShipItemNumber = shipNumber - 100 + Database.Instance.ShipItemStartNumberTier1;
+			_ShipItemNumber = shipNumber - 101 + Database.Instance.ShipItemStartNumberTier1;
 		} 
 
 		PlayerData.Instance.ReceiveItem ("ShipLevel" + shipNumber, 1);
@@ -639,7 +639,9 @@ public class Shipyard : MonoBehaviour
 
 		else
 		{
-			_ShipLevelUpButton.GetComponent<Button> ().interactable = true;
+			// An owned ship keeps the button so ShipLevelUp can say why it refuses; an unowned
+			// ship must be bought first.
+			_ShipLevelUpButton.GetComponent<Button> ().interactable = PlayerPrefs.GetInt ("ShipLevel" + _ShipDataScript._ShipNumber) >= 1;
 			_LevelUpEffectSunSharp.SetActive (false);
 		}
 	}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Menu-scene controller: tracks which menu panel and store panel are showing, routes Escape and
@@ -330,11 +331,9 @@ public class UI : MonoBehaviour {
 
 		if (Application.loadedLevelName == "Mainmenu"){ 
 			// Convert.ToDateTime throws a FormatException if the stored string cannot be parsed.
-			DateTime playDay = Convert.ToDateTime (PlayerPrefs.GetString ("PlayDate"));
+			DateTime playDay = Convert.ToDateTime (PlayerPrefs.GetString ("PlayDate"), CultureInfo.InvariantCulture);
 			DateTime thisDay = System.DateTime.Now;
-			// Compares only the day of the month, so the 31st and the next month's 1st give a
-			// difference of 30, and the same day in another month gives 0.
-			int diff = Mathf.Abs (thisDay.Day - playDay.Day);
+			int diff = Mathf.Abs ((thisDay.Date - playDay.Date).Days);
 
 			if (diff >= 1) {
 			}

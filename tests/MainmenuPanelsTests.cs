@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,6 +27,20 @@ public class MainmenuPanelsTests
     }
 
     private static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+
+    /// <summary>The menu after the device region changed to Thai (Buddhist calendar) since Captain's dates were saved.</summary>
+    private static void MenuInThai(Action<Play> steps, params object[] saved)
+    {
+        _ = Captain; // its dates are saved under this machine's culture before the switch
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try
+        {
+            using Play play = Menu(saved);
+            steps(play);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
 
     [Fact]
     public void J9_BrowseSelectAndLevelUpAShip()
@@ -96,6 +111,22 @@ public class MainmenuPanelsTests
         Assert.Contains("is not interactable", play.Do("click Next Ship Button", "click Next Ship Button", "click Next Ship Button"));
         Assert.Contains("text Ship Name Text: SHIP 105", play.Show());
         Assert.Same(GameObject.Find("Ship Position (3)").transform.Find("Ship Model"), shipyard._CurrentShip.transform.parent);
+    }
+
+    [Fact]
+    public void J9_AnUnownedShipInUseIsBoughtNotLevelledUp()
+    {
+        using Play play = Menu("ShipInUse", 102, "RelicCollected", 4, "ShipParttier1", 20, "PlayerGold", 5000);
+        play.Do("click Shipyard Button", "wait 1");
+        Assert.Contains("is not interactable", play.Do("click Level Up Button"));
+        Assert.Equal(0, PlayerPrefs.GetInt("ShipLevel102"));
+
+        string screen = play.Do("click Buy Gold Button", "wait 1", "show");
+        Assert.Equal(1, PlayerPrefs.GetInt("ShipLevel102"));
+        Assert.Equal(3000, PlayerPrefs.GetInt("PlayerGold"));
+        Assert.Equal(20, PlayerPrefs.GetInt("ShipParttier1"));
+        Assert.Contains("text Item Name Text: SHIP 102 ", screen);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -178,6 +209,17 @@ public class MainmenuPanelsTests
         }
         int type = PlayerPrefs.GetInt("CurrentQuestType1");
         Assert.Contains("text Quest Description Text (1): " + Find<QuestDatabase>("Quest Alert Panel")._QuestDescription[type], play.Do("click Mission Button", "show"));
+    }
+
+    [Fact]
+    public void J11_TodaysQuestsSurviveARegionChange()
+    {
+        MenuInThai(play =>
+        {
+            Assert.Equal(9, PlayerPrefs.GetInt("CurrentQuestType1"));
+            Assert.Equal(1, PlayerPrefs.GetInt("CurrentQuestProgress1"));
+            Assert.Contains("text Quest Description Text (1): Level up a ship 1/1", play.Do("click Mission Button", "wait 1", "show"));
+        }, "CurrentQuestProgress1", 1);
     }
 
     [Fact]
@@ -359,6 +401,16 @@ public class MainmenuPanelsTests
     }
 
     [Fact]
+    public void J14_TodaysEntriesSurviveARegionChange()
+    {
+        MenuInThai(play =>
+        {
+            Assert.Contains("text Entry Text: 0/3", play.Do("click Survival Button", "wait 1", "show"));
+            Assert.Equal(0, PlayerPrefs.GetInt("SurvivalEntry"));
+        }, "CurrentStage", 7, "SurvivalEntry", 0, "SurvivalMaxEntry", 3, "SurvivalEntryLastActiveDate", Today);
+    }
+
+    [Fact]
     public void J15_ProgressRoundTripsThroughJson()
     {
         using Play play = Menu("PlayerGold", 4321, "PlayerDiamond", 65, "ShipLevel205", 7, "Relic10", 1, "ScoreStage3", 9999);
@@ -375,6 +427,20 @@ public class MainmenuPanelsTests
         Assert.Equal(new[] { 4321, 65, 7, 1, 9999, 9 },
             new[] { "PlayerGold", "PlayerDiamond", "ShipLevel205", "Relic10", "ScoreStage3", "CurrentQuestType1" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Contains("text Player Gold Text: 4321", play.Do("wait 2", "show"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void J15_JsonWithFewerStageScoresIsRestored()
+    {
+        using Play play = Menu("PlayerGold", 4321, "ScoreStage1", 5000, "ScoreStage3", 9999);
+        PlayerInfo[] data = JsonHelper.FromJson<PlayerInfo>(PlayerDataEncoding.Instance.GetJsonFromPlayerData());
+        data[0].ScoreStage = new[] { 0, 5000 };
+        PlayerPrefs.SetInt("PlayerGold", 1);
+        PlayerPrefs.SetInt("RecievedDate", 5);
+        PlayerDataEncoding.Instance.GetPlayerDataFromJson(JsonHelper.ToJson(data));
+        play.Do("wait 0.5");
+        Assert.Equal(new[] { 4321, 5000, 0, 1 }, new[] { "PlayerGold", "ScoreStage1", "ScoreStage3", "RecievedDate" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Empty(Engine.Errors);
     }
 

@@ -366,14 +366,20 @@ public class MainmenuTests
     }
 
     [Fact]
-    public void J8_MutedMusicStaysSilentAtTheNextScene()
+    public void J8_MutedMusicStaysSilentAtTheNextSceneUntilUnmuted()
     {
         using Play play = Menu(With(Captain, new object[] { "BGM", 0, "AudioMute", 0 }));
         play.Do("wait 6");
-        Assert.False(Find<AudioSource>("BGM Source").isPlaying);
+        AudioSource music = Find<AudioSource>("BGM Source");
+        Assert.False(music.isPlaying);
         Assert.Equal(0f, AudioListener.volume);
         string screen = play.Do("click Setting Button", "wait 1", "show");
         Assert.Contains("text Sound Status Text: SOUND OFF", screen);
         Assert.Contains("text BGM Status Text: BGM OFF", screen);
+
+        play.Do("click BGM Switch Button", "wait 1");
+        Assert.True(music.isPlaying);
+        Assert.Equal("menu theme", music.clip.name);
+        Assert.Equal(0.3f, music.volume, 3);
     }
 }

@@ -262,7 +262,7 @@ namespace QuestGroup
 
             QuestTypeChecking();
             UpdateAllQuestUI();
-            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now));
+            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace QuestGroup
             }
 
             UpdateAllQuestUI();
-            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now));
+            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         void SaveCurrentQuestProgress(int questNO, int value)
@@ -561,19 +561,20 @@ namespace QuestGroup
         }
 
         /// <summary>
-        /// The stored date uses the current culture's string format and is parsed back the same
-        /// way. Any change in calendar date, forward or backward, rerolls the quests.
+        /// The stored date is written and parsed in the invariant culture, so a change of device
+        /// region reads it the same. Any change in calendar date, forward or backward, rerolls the
+        /// quests.
         /// </summary>
         void CheckDifferenceDate()
         {
             // A missing or empty date is set to now, so the first run never triggers a reroll.
             if (!PlayerPrefs.HasKey("LastActiveDate") || PlayerPrefs.GetString("LastActiveDate") == string.Empty || PlayerPrefs.GetString("LastActiveDate") == null)
             {
-                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now));
+                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
             }
 
             string _LastActiveDate = PlayerPrefs.GetString("LastActiveDate");
-            DateTime _CurrentDate = Convert.ToDateTime(_LastActiveDate);
+            DateTime _CurrentDate = Convert.ToDateTime(_LastActiveDate, System.Globalization.CultureInfo.InvariantCulture);
             DateTime _MyCurrentDate = DateTime.Now;
 
             int _DifferentDay = Mathf.Abs((_MyCurrentDate.Date - _CurrentDate.Date).Days);
@@ -582,7 +583,7 @@ namespace QuestGroup
             {
                 //Call quest reset
                 ResetAllQuest();
-                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now));
+                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
             }        
         }
 
