@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -50,7 +51,7 @@ public class DailyLogin : MonoBehaviour {
 	void TestReducePlayDate() {
 		DateTime PreviousPlayDate = DateTime.Now.AddDays(-1);
 		PlayerData.Instance.SaveString("PlayDate", 
-									   Convert.ToString(PreviousPlayDate));
+									   Convert.ToString(PreviousPlayDate, CultureInfo.InvariantCulture));
 	}
 		
 	void CheckDifferenceDate() {
@@ -59,12 +60,12 @@ public class DailyLogin : MonoBehaviour {
 			PlayerPrefs.GetString("PlayDate") == null) {
 
 			PlayerData.Instance.SaveString("PlayDate", 
-										   Convert.ToString(DateTime.Now));
+										   Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
 
 		}
 
 		string SavedPlayDate = PlayerPrefs.GetString("PlayDate");
-		DateTime PlayDate = Convert.ToDateTime(SavedPlayDate);
+		DateTime PlayDate = Convert.ToDateTime(SavedPlayDate, CultureInfo.InvariantCulture);
 		DateTime CurrentDate = DateTime.Now;
 
 		// Compares calendar dates, not elapsed time, so 23:59 to 00:01 counts as one day; Abs also
@@ -96,7 +97,7 @@ public class DailyLogin : MonoBehaviour {
 	/// </summary>
 	void SaveRecievedReward() {
 		PlayerData.Instance.SaveString("PlayDate", 
-									   Convert.ToString(DateTime.Now));
+									   Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
 		
 		if(PlayerPrefs.GetInt("RecievedDate") < 30) {			 
 			PlayerData.Instance.SaveInt("RecievedDate", 

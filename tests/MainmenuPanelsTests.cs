@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The main menu's panels, jobs J9-J16, played from the title.</summary>
 public class MainmenuPanelsTests
 {
-    private static readonly string Today = Convert.ToString(DateTime.Now);
+    private static readonly string Today = Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture);
 
     /// <summary>A saved captain; today's daily reward and quests are already rolled (slot 1 levels a ship, slot 2 buys a chest).</summary>
     private static readonly object[] Captain = { "PlayerName", "Jack", "PlayerLevel", 3, "CurrentStage", 3,
@@ -31,13 +31,13 @@ public class MainmenuPanelsTests
     /// <summary>The menu after the device region changed to Thai (Buddhist calendar) since Captain's dates were saved.</summary>
     private static void MenuInThai(Action<Play> steps, params object[] saved)
     {
-        _ = Captain; // its dates are saved under this machine's culture before the switch
         CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("th-TH");
         try
         {
             using Play play = Menu(saved);
             steps(play);
+            Assert.Empty(Engine.Errors);
         }
         finally { CultureInfo.CurrentCulture = culture; }
     }
@@ -197,7 +197,7 @@ public class MainmenuPanelsTests
     [Fact]
     public void J11_ANewDayRollsFreshQuests()
     {
-        using Play play = Menu("LastActiveDate", Convert.ToString(DateTime.Now.AddDays(-1)),
+        using Play play = Menu("LastActiveDate", Convert.ToString(DateTime.Now.AddDays(-1), CultureInfo.InvariantCulture),
             "CurrentQuestProgress1", 1, "CurrentQuestCompleted1", 1);
         Assert.Equal(Today.Substring(0, 5), PlayerPrefs.GetString("LastActiveDate").Substring(0, 5));
         Assert.Equal(0, PlayerPrefs.GetInt("CurrentQuestType0"));
@@ -395,7 +395,7 @@ public class MainmenuPanelsTests
         Assert.Contains("panel Refill Entry Panel: PanelOff", screen);
 
         PlayerPrefs.SetInt("SurvivalEntry", 0);
-        PlayerPrefs.SetString("SurvivalEntryLastActiveDate", Convert.ToString(DateTime.Now.AddDays(-2)));
+        PlayerPrefs.SetString("SurvivalEntryLastActiveDate", Convert.ToString(DateTime.Now.AddDays(-2), CultureInfo.InvariantCulture));
         play.Do("click Back Button", "wait 1", "click Survival Button", "wait 1");
         Assert.Equal(3, PlayerPrefs.GetInt("SurvivalEntry"));
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using GameHost.Scenes;
 using UnityEngine;
@@ -12,7 +13,7 @@ public class MainmenuTests
     private static readonly object[] Captain = { "PlayerName", "Jack", "PlayerLevel", 3, "CurrentStage", 3 };
 
     /// <summary>Today's reward already claimed, so no daily hint or badge.</summary>
-    private static readonly object[] Claimed = { "PlayDate", Convert.ToString(DateTime.Now), "CurrentRewardDate", 1, "RecievedDate", 1 };
+    private static readonly object[] Claimed = { "PlayDate", Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture), "CurrentRewardDate", 1, "RecievedDate", 1 };
 
     private static Play Menu(params object[] saved)
     {
@@ -314,7 +315,7 @@ public class MainmenuTests
     [InlineData(30, 30, 1)]
     public void J7_TheCalendarAdvancesOnlyAfterAClaim(int current, int received, int today)
     {
-        using Play play = Menu(With(Captain, new object[] { "PlayDate", Convert.ToString(DateTime.Now.AddDays(-1)),
+        using Play play = Menu(With(Captain, new object[] { "PlayDate", Convert.ToString(DateTime.Now.AddDays(-1), CultureInfo.InvariantCulture),
             "CurrentRewardDate", current, "RecievedDate", received }));
         Assert.Equal(today, PlayerPrefs.GetInt("CurrentRewardDate"));
         Assert.True(Find<Button>("Daily Login Reward Button (" + today + ")").interactable);
@@ -324,7 +325,7 @@ public class MainmenuTests
     [Fact]
     public void J7_SecondDayGivesDiamonds()
     {
-        using Play play = Menu(With(Captain, new object[] { "PlayDate", Convert.ToString(DateTime.Now.AddDays(-2)), "CurrentRewardDate", 1, "RecievedDate", 1 }));
+        using Play play = Menu(With(Captain, new object[] { "PlayDate", Convert.ToString(DateTime.Now.AddDays(-2), CultureInfo.InvariantCulture), "CurrentRewardDate", 1, "RecievedDate", 1 }));
         play.Do("click Daily Login Button", "wait 1", "click Daily Login Reward Button (2)", "wait 1");
         Assert.Equal(20, PlayerPrefs.GetInt("PlayerDiamond"));
         Assert.Contains("text Item Name Text: DIAMOND", play.Show());
