@@ -194,6 +194,8 @@ public class CameraPositionControl : MonoBehaviour {
         yield return new WaitForSeconds(1.0f);
         Time.timeScale = 1f;
         _Speed = 1.0f;
+        // Clears the view code so dynamic mode retargets its side view at the next step.
+        _CurrentView = 5;
         // Acts only in static mode.
         ChangeToNearView();
     }

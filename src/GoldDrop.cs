@@ -44,8 +44,8 @@ public class GoldDrop : MonoBehaviour
     }
     private IEnumerator WaitForCollect() {
         yield return new WaitForSeconds(3f);
-        // Sound is played from this object's AudioSource just before it is destroyed.
-        _AudioSource.PlayOneShot(_CollectSFX);
+        // Sound is played at this spot on its own source, so it outlives this object.
+        AudioSource.PlayClipAtPoint(_CollectSFX, this.transform.position);
         // Adds a fixed 5 gold regardless of any tier.
         _GameControllerScript.CollectItemData("PlayerGold", 5);
         Instantiate(_CollectFX, this.transform.position, Quaternion.identity);

@@ -93,7 +93,7 @@ public class Player : MonoBehaviour
     GameObject _DamageText;
     // Ability System
     GameObject _Ship;
-    Material[] _MaterialTemp;
+    Material[][] _MaterialTemp;
     bool _IsBuff;
     bool _IsGhost;
     bool _IsImmortal;
@@ -126,6 +126,7 @@ public class Player : MonoBehaviour
             _Sailor = 100;
         }
         UpdateSailorBar();
+        UpdateSailorColorBar();
     }
 
     void UpdateHealthPointDamagedBar()
@@ -161,9 +162,13 @@ public class Player : MonoBehaviour
         if(GameController._SurvivalMode && PlayerPrefs.GetInt("SurvivalWaveCleared") > 0)
         {
             // Resuming a survival run after at least one cleared wave restores saved health and
-            // crew. A new run starts at full health.
+            // crew, shown on the sailor bar and signs and applied to speed. A new run starts at
+            // full health.
             _HealthPoint = PlayerPrefs.GetInt("SurvivalHealthPoint");
             _Sailor = PlayerPrefs.GetInt("SurvivalSailor");
+            SetShipSpeed();
+            UpdateSailorBar();
+            UpdateSailorColorBar();
         }
         else
         {
@@ -454,8 +459,11 @@ public class Player : MonoBehaviour
         if (_HealthPoint <= 0 && !_PlayerDie && !GameController._GameEnd)
         {
             _PlayerDie = true;
-            // Health is pinned at 0 so the bars and text never show a negative value.
+            // Health is pinned at 0 and shown again, so the bars and text never show a negative
+            // value.
             _HealthPoint = 0;
+            UpdateHealthPointTextUI();
+            UpdateHealthPointBar();
             StartCoroutine(Dead());
         }
     }
@@ -742,23 +750,23 @@ public class Player : MonoBehaviour
     {
         // Space is reserved for 50 renderers. k counts every renderer, including skipped ones, so
         // the indexes match RestoreMaterial's walk over the same hierarchy.
-        _MaterialTemp = new Material[50];
+        _MaterialTemp = new Material[50][];
         MeshRenderer[] meshRenderers = parent.GetComponentsInChildren<MeshRenderer>();
         int k = 0;
         foreach (MeshRenderer meshRenderer in meshRenderers)
         {
             if (!(meshRenderer.gameObject.name.Contains("Shadow Plane")))
             {
-                // Only slot 0 is assigned. Any other material slots on the renderer end up empty.
+                // Only slot 0 is assigned. Any other material slots stay empty until restored.
                 Material[] materials = new Material[meshRenderer.materials.Length];
-                // A first material named RainWater_FX is not recorded, so its index keeps whatever
-                // the array held.
+                // A renderer whose first material is RainWater_FX is left as it is, like the
+                // shadow plane.
                 if (meshRenderer.materials[0].name != "RainWater_FX")
                 {
-                    _MaterialTemp[k] = meshRenderer.materials[0];
+                    _MaterialTemp[k] = meshRenderer.materials;
+                    materials[0] = newMat;
+                    meshRenderer.materials = materials;
                 }
-                materials[0] = newMat;
-                meshRenderer.materials = materials;
             }
             k++;
         }
@@ -770,11 +778,9 @@ public class Player : MonoBehaviour
         int k = 0;
         foreach (MeshRenderer meshRenderer in meshRenderers)
         {
-            if (!(meshRenderer.gameObject.name.Contains("Shadow Plane")))
+            if (!(meshRenderer.gameObject.name.Contains("Shadow Plane")) && meshRenderer.materials[0].name != "RainWater_FX")
             {
-                Material[] materials = new Material[meshRenderer.materials.Length];
-                materials[0] = _MaterialTemp[k];
-                meshRenderer.materials = materials;
+                meshRenderer.materials = _MaterialTemp[k];
             }
             k++;
         }

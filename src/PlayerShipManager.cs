@@ -71,8 +71,7 @@ public class PlayerShipManager : MonoBehaviour {
         _PlayerShipModel = Instantiate(Resources.Load("Ships/Ship" + _ShipID) as GameObject);
 
         _PlayerShipModel.transform.parent = transform;
-        // Runs before LoadShipStatus, so _Shiptier still holds its serialized or default value
-        // here, not this model's tier.
+        // Runs before LoadShipStatus, so the tier is read from this model's ShipData.
         ScaleControl();
         
         _PlayerShipModel.transform.localPosition = new Vector3(0, 0, 0);
@@ -87,7 +86,7 @@ public class PlayerShipManager : MonoBehaviour {
     }
 
     private void ScaleControl() {
-        float m_ScaleModel = 1 + (_Shiptier * 0.2f);
+        float m_ScaleModel = 1 + (_PlayerShipModel.GetComponent<ShipData>()._ShipTier * 0.2f);
 
         _ShipScale = new Vector3(m_ScaleModel, m_ScaleModel, m_ScaleModel);
 

@@ -310,7 +310,8 @@ public class Tutorial : MonoBehaviour
         if (_DialogueLowHealthPointShowed == false && _DialogueManager._DialogueShowing == false)
         {
             _DialogueLowHealthPointShowed = true;
-            // This uses the alert dialogue, whose line 1 is assigned only in normal stages.
+            // This uses the alert dialogue, whose line 1 is assigned in the tutorial map and in
+            // normal stages.
             _DialogueManager.StartDialogue(_AlertDialogue, 1, 1);
         }
     }
@@ -362,6 +363,7 @@ public class Tutorial : MonoBehaviour
 
         if (Application.loadedLevelName == "MapTutorial")
         {
+            AssignAlertDialogue();
             AssignTutorialStageDialogue();
         }
 

@@ -72,6 +72,15 @@ public class MapModesTests
     }
 
     [Fact]
+    public void J28_LowHealthAlertInTheTutorialSpeaksItsLine()
+    {
+        using Play play = new Play();
+        Engine.LoadSceneNow("MapTutorial");
+        Find<Tutorial>("Tutorial Panel").TutirialLowHealthPoint();
+        Assert.Contains("text Tutorial Sentence Text: Careful! Our ship is going to wreck.", play.Show());
+    }
+
+    [Fact]
     public void J29_SurvivalWaveEndsWithItsBossAndTheNextMapKeepsHealthCrewAndScore()
     {
         using Play play = Saved();
@@ -151,6 +160,19 @@ public class MapModesTests
         float intensity = hour <= 12 ? hour / 12 * 0.7f + 0.5f : (24 - hour - 3) / 12 * 1.5f + 0.5f;
         Assert.Equal(intensity, Find<Light>("Sun").intensity, 3);
         Assert.Equal(light._AmbientIntensity, RenderSettings.ambientIntensity);
+    }
+
+    [Fact]
+    public void J29_ResumedCrewIsShownOnTheSailorBarAndSignsAndSetsTheSpeed()
+    {
+        using Play play = Saved("PlayingMode", 2, "SurvivalWaveCleared", 2, "SurvivalHealthPoint", 900, "SurvivalSailor", 250, "SurvivalScore", 7000);
+        Engine.LoadSceneNow("Map009");
+        play.Do("wait 0.1");
+        Assert.Equal(250f / 400, Find<UnityEngine.UI.Image>("Sailor Bar").fillAmount, 3);
+        Assert.Equal(Color.white, Find<UnityEngine.UI.Image>("Cannon Power Sign 2").color);
+        Assert.Equal(Color.black, Find<UnityEngine.UI.Image>("Cannon Power Sign 3").color);
+        Player player = Find<Player>("Player");
+        Assert.Equal(player._ShipSpeed * player._ShipTier * (0.7f + 0.3f * 250 / 400), Find<PlayerMoving>("Player")._Speed, 2);
     }
 
     [Fact]

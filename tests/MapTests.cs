@@ -66,6 +66,13 @@ public class MapTests
     }
 
     [Fact]
+    public void J18_TheShipModelIsScaledByItsOwnTier()
+    {
+        using Play play = Stage(1, Strong);
+        Assert.Equal(1.6f, Find("Player Ship Model").transform.localScale.x, 3);
+    }
+
+    [Fact]
     public void J18_SinkingLosesAndRetryReplays()
     {
         using Play play = Stage(2, "CurrentStage", 3);
@@ -166,6 +173,29 @@ public class MapTests
         play.Do("wait 2");
         Assert.Contains("SAILOR -100", play.Show());
         Assert.True(ship._HealthPoint < hp);
+    }
+
+    /// <summary>On stage 16, with the boss held off, the second shark follows the first within 30 s (stage 0 waits 30 to 49 s).</summary>
+    [Fact]
+    public void J23_SharksComeSoonerOnLaterStages()
+    {
+        using Play play = Stage(16, "ShipInUse", 308, "ShipLevel308", 50);
+        var spawned = new System.Collections.Generic.List<float>();
+        var seen = new System.Collections.Generic.HashSet<GameObject>();
+        for (float t = 0; t < 70 && spawned.Count < 2; t += 0.5f)
+        {
+            play.Do("wait 0.5");
+            foreach (GameObject shark in Engine.SceneObjects().Where(o => o.name == "Shark(Clone)"))
+                if (seen.Add(shark)) spawned.Add(Time.time);
+            GameObject boss = Find("Enemy Boss Type (Nav)(Clone)");
+            if (boss != null && !boss.GetComponent<EnemyMoving>()._IdleType)
+            {
+                boss.GetComponent<EnemyMoving>()._IdleType = true;
+                boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(Find("Player").transform.position + new Vector3(0, 0, 300));
+            }
+        }
+        Assert.Equal(2, spawned.Count);
+        Assert.True(spawned[1] - spawned[0] < 30);
     }
 
     /// <summary>Taps the screen where that point of the world is seen.</summary>

@@ -43,6 +43,7 @@ namespace UnityEngine
         public void Pause() { _Playing = false; }
         public void Stop() { _Playing = false; }
         public void PlayOneShot(AudioClip clip) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
     public class AudioListener : Behaviour
