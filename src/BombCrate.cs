@@ -25,8 +25,8 @@ public class BombCrate : MonoBehaviour {
 
     private void DropGold(int amount)
     {
-        // The loop starts at 1, so DropGold(5) spawns four drops.
-        for(int i = 1; i < amount; i++)
+        // DropGold(5) spawns five drops.
+        for(int i = 0; i < amount; i++)
         {
             float _RandomX = UnityEngine.Random.Range(-10f, 10f);
             float _RandomZ = UnityEngine.Random.Range(-10f, 10f);

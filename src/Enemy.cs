@@ -71,6 +71,7 @@ public class Enemy : MonoBehaviour
 
     //Ohter variable**********
     private bool _StayBurnArea;
+    private bool _Burning;
 
     private void Awake()
     {
@@ -313,7 +314,7 @@ public class Enemy : MonoBehaviour
 
         _DamageTextClone.transform.SetParent(_EnemyCanvas.transform);
         _DamageTextClone.transform.localPosition = new Vector3(0, 4, 0);
-        _DamageTextClone.transform.rotation = new Quaternion(0, 0, 0, 0);
+        _DamageTextClone.transform.rotation = Quaternion.identity;
         _DamageTextClone.transform.localScale = new Vector3(1, 1, 1);
     }
 
@@ -340,7 +341,6 @@ public class Enemy : MonoBehaviour
             _HealthPoint = 0;
             _EnemyDie = true;
 
-            // The loop in DropGold starts at 1, so 10 here spawns 9 gold pieces.
             DropGold(10);
             // _EnemyDie is set before Dead() starts, so any further hits in the same frame are
             // already ignored by DecreaseHealthPoint.
@@ -357,6 +357,7 @@ public class Enemy : MonoBehaviour
             // horizontal plane. Beyond 25 the ball does half damage, beyond 15 it does 75%, and
             // otherwise full damage.
             float _Distance = FindDistance(collision.transform.position, transform.position);
+            bool _WasAlive = !_EnemyDie;
 
             if(_Distance > 25)
             {
@@ -368,6 +369,12 @@ public class Enemy : MonoBehaviour
             } else
             {
                  DecreaseHealthPoint(collision.gameObject.GetComponent<PlayerCannonball>()._Damage);
+            }
+
+            if (_WasAlive && _EnemyDie)
+            {
+                // Only a ship that this ball sinks counts toward quest type 6.
+                GameObject.Find("Campaign").GetComponent<QuestEvent>().CheckQuestType(6, 1); //Daily Quest Type 6 : Kill xxx by cannon ball
             }
 
             if (GameController._WantedMode)
@@ -383,9 +390,8 @@ public class Enemy : MonoBehaviour
             if (_Type != 3)
             {
                 // Ramming damage is divided by _Type. A pirate (1) loses 20% of max HP and a
-                // mutineer (2) loses 10%; civilians (0) divide by zero, which in float gives
-                // Infinity.
-                DecreaseHealthPoint((_MaxHealthPoint * 0.20f) / _Type);
+                // mutineer (2) loses 10%; a civilian (0) takes a pirate's share.
+                DecreaseHealthPoint((_MaxHealthPoint * 0.20f) / Mathf.Max(_Type, 1));
             }
         }
         else if (collision.gameObject.tag == "MainEnvironment")
@@ -404,8 +410,8 @@ public class Enemy : MonoBehaviour
         {
             Destroy(collision.gameObject);
             Instantiate(_ExplosionFX, collision.transform.position, Quaternion.identity);
-            // Divided by _Type like ramming: 30% for a pirate, 15% for a mutineer.
-            DecreaseHealthPoint((_MaxHealthPoint * 0.30f) / _Type);
+            // Divided by _Type like ramming: 30% for a pirate or a civilian, 15% for a mutineer.
+            DecreaseHealthPoint((_MaxHealthPoint * 0.30f) / Mathf.Max(_Type, 1));
         }
 
         // This runs after every collision, whatever was hit, so impacts never push the ship.
@@ -422,8 +428,8 @@ public class Enemy : MonoBehaviour
 
         if (other.gameObject.name.Contains("FX_Fire Aura"))
         {
-            // Each entry into the aura starts another burn coroutine. If the ship re-enters before
-            // the old one sees the flag turn false, both keep ticking.
+            // An entry starts the burn coroutine unless one still runs; a ship that re-enters before
+            // the old one sees the flag turn false keeps that one ticking.
             OnBurning();
         }
 
@@ -552,9 +558,8 @@ public class Enemy : MonoBehaviour
     {
         GameObject _Gold; ;
 
-        // Starts at 1, so this spawns amount - 1 pieces, scattered within ±10 on X and Z at a
-        // fixed height of 1.
-        for (int i = 1; i < amount; i++)
+        // Spawns amount pieces, scattered within ±10 on X and Z at a fixed height of 1.
+        for (int i = 0; i < amount; i++)
         {
             float randX, randZ;
 
@@ -630,7 +635,11 @@ public class Enemy : MonoBehaviour
     private void OnBurning()
     {
         _StayBurnArea = true;
-        StartCoroutine(OnFireBurn());
+        if (!_Burning)
+        {
+            _Burning = true;
+            StartCoroutine(OnFireBurn());
+        }
     }
 
     private void StopBurning()
@@ -650,6 +659,7 @@ public class Enemy : MonoBehaviour
             }
             else
             {
+                _Burning = false;
                 break;
             }
 

@@ -90,13 +90,9 @@ public class EnemyCannonball : MonoBehaviour
 
     private void OnCollisionEnter(Collision col)
     {
+        // An enemy ball sinks nothing for the player: quest type 6 counts in Enemy, where a player
+        // cannonball sinks a ship.
         Instantiate(_ExplosionFX, gameObject.transform.position, Quaternion.identity);
-
-        if (!col.gameObject.CompareTag("Player"))
-        {
-            // Every hit on anything other than the player counts toward quest type 6.
-            GameObject.Find("Campaign").GetComponent<QuestEvent>().CheckQuestType(6, 1); //Daily Quest Type 6 : Kill xxx by cannon ball
-        }
         Destroy(gameObject);
     }
 

@@ -55,8 +55,8 @@ public class EnemyMoving : MonoBehaviour
     private bool _WaitingForStop;
     private bool _Freezing;
     /// <summary>
-    /// Once set, the chase logic never runs again for this enemy, and speed is forced to 0 in each
-    /// later step.
+    /// Once set, the chase logic never runs again for this enemy; it keeps its speed and heads for
+    /// the exit destination set by StopBeatPlayer.
     /// </summary>
     private bool _StopBeat;
     private bool _BossBeatStarted;
@@ -102,7 +102,7 @@ public class EnemyMoving : MonoBehaviour
 
     void FixedUpdate()
     {
-        // A dead enemy, or one whose chase has ended, is held still by setting its speed to 0.
+        // A dead enemy is held still by setting its speed to 0; one whose chase has ended sails on.
         if (!_EnemyScript._EnemyDie && !_StopBeat)
         {
             // A signed z difference. It is true whenever the enemy is behind the player, for
@@ -153,8 +153,8 @@ public class EnemyMoving : MonoBehaviour
             }
             else                                                                    //enemy ที่ moving ติดตาม player 
             {
-                // Type 3 sets its destination once, through the coroutine, and never calls
-                // BeatPlayer. Its left or right side is fixed at that moment.
+                // Type 3 first heads for slot 1 of its side through the coroutine, taken or not; on
+                // later steps it chases through BeatPlayer like the others.
                 if (_EnemyScript._Type == 3 && !_BossBeatStarted) {
                     _BossBeatStarted = true;
                     StartCoroutine(BossBeatPlayer());
@@ -187,7 +187,7 @@ public class EnemyMoving : MonoBehaviour
                 }
             }
         }
-        else
+        else if (_EnemyScript._EnemyDie)
         {
             _NavMeshAgent.speed = 0;
         }
@@ -329,8 +329,8 @@ public class EnemyMoving : MonoBehaviour
     void SetPosition (GameObject _Enemy)
     {
         for (int i = 1; i < 20; i++) {
-            // The int form of Random.Range excludes its upper bound, so this gives 1 to 8.
-            int _Random = Random.Range(1, 9);
+            // The int form of Random.Range excludes its upper bound, so this gives 1 to 9.
+            int _Random = Random.Range(1, 10);
             if (!CheckGenPointOverlap (_Random)) {
                 GetComponentInChildren<Animator>().Play("OnComing");
                 // Warp moves the agent on the NavMesh without pathing to the point.

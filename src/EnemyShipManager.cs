@@ -307,7 +307,7 @@ public class EnemyShipManager : MonoBehaviour
 
         // Passing false keeps the local values, so the position is reset explicitly below.
         _EnemyShip.transform.SetParent(transform,false);
-        _EnemyShip.transform.rotation = new Quaternion(0f, 0, 0, 0);
+        _EnemyShip.transform.rotation = Quaternion.identity;
         // The tag, name and layer are read by other systems to identify the ship, so changing them
         // changes how it is found.
         _EnemyShip.tag = "Enemy";

@@ -54,12 +54,11 @@ public class ModelDistanceControl : MonoBehaviour
     {
         MeshRenderer[] meshRenderer = GOJ.GetComponentsInChildren<MeshRenderer>();
 
-        // Stops at the first renderer already in the wanted state, so later ones in the list are
-        // left as they were.
+        // Skips renderers already in the wanted state and sets every other one.
         foreach (MeshRenderer mr in meshRenderer)
         {
             if (mr.enabled == active)
-                break;
+                continue;
             mr.enabled = active;
         }
     }

@@ -134,6 +134,58 @@ public class MapTests
     }
 
     [Fact]
+    public void J21_OnlyAShipSunkByTheCannonsAdvancesTheCannonballQuest()
+    {
+        using Play play = Stage(1, "CurrentQuestType1", 6);
+        QuestGroup.QuestController._QuestSize = 4;
+        Enemy pirate = Find("Enemy Pirate 1").GetComponent<Enemy>();
+        SailUntil(play, () => pirate._EnemyDie, 25);
+        Assert.Equal(Engine.SceneObjects().Count(o => o.GetComponent<Enemy>() != null && o.GetComponent<Enemy>()._EnemyDie), PlayerPrefs.GetInt("CurrentQuestProgress1"));
+    }
+
+    [Fact]
+    public void J21_RammedCivilianLosesAPiratesShareOfItsHull()
+    {
+        using Play play = Stage(1);
+        play.Do("wait 1");
+        Enemy civilian = Find("Enemy Civilian 1").GetComponent<Enemy>();
+        civilian.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(Find("Player").transform.position + new Vector3(0, 0, 20));
+        play.Do("wait 0.1");
+        Assert.Equal(civilian._MaxHealthPoint * 0.8f, civilian._HealthPoint, 2);
+        Assert.False(civilian._EnemyDie);
+    }
+
+    [Fact]
+    public void J21_AShipSlippingOutOfTheFireAuraAndBackKeepsOneBurn()
+    {
+        using Play play = Stage(1, "ShipInUse", 212, "ShipLevel212", 6);
+        play.Do("wait 1");
+        Transform player = Find("Player").transform;
+        Enemy pirate = Find("Enemy Pirate 1").GetComponent<Enemy>();
+        UnityEngine.AI.NavMeshAgent agent = pirate.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        agent.Warp(player.position + new Vector3(0, 0, 40));
+        play.Do("wait 0.1");
+        Assert.Equal(pirate._MaxHealthPoint - 50, pirate._HealthPoint);
+        agent.Warp(player.position + new Vector3(0, 0, 200));
+        play.Do("wait 0.04");
+        agent.Warp(player.position + new Vector3(0, 0, 40));
+        play.Do("wait 0.04");
+        Assert.Equal(pirate._MaxHealthPoint - 50, pirate._HealthPoint);
+    }
+
+    [Fact]
+    public void J21_AnEnemyAfloatWhenItsChaseEndsSailsForTheExit()
+    {
+        using Play play = Stage(1, "DangerStage1", 1);
+        Enemy pirate = Find("Enemy Pirate 1").GetComponent<Enemy>();
+        SailUntil(play, () => B.Get<bool>(pirate.GetComponent<EnemyMoving>(), "_StopBeat"), 30);
+        Assert.False(pirate._EnemyDie);
+        float z = pirate.transform.position.z;
+        play.Do("wait 2");
+        Assert.True(pirate.transform.position.z < z - 30);
+    }
+
+    [Fact]
     public void J22_OwnedSpecialItemsShowSkillButtonsThatWork()
     {
         using Play play = Stage(1, "SpecialItem001", 1, "SpecialItem003", 1);
