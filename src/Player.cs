@@ -304,7 +304,7 @@ public class Player : MonoBehaviour
         damageText.GetComponent<Text>().text = Mathf.CeilToInt(damage).ToString(); // cut decimal points
         damageText.transform.SetParent(_PlayerShipCanvas.transform);
         damageText.transform.localPosition = new Vector3(0, 4.0f, 0);
-        damageText.transform.rotation = new Quaternion(0,0,0,0);
+        damageText.transform.rotation = Quaternion.identity;
         damageText.transform.localScale = new Vector3(1,1,1);
     }
 

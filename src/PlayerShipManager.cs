@@ -75,7 +75,7 @@ public class PlayerShipManager : MonoBehaviour {
         ScaleControl();
         
         _PlayerShipModel.transform.localPosition = new Vector3(0, 0, 0);
-        _PlayerShipModel.transform.rotation = new Quaternion(0, 0, 0, 0);
+        _PlayerShipModel.transform.rotation = Quaternion.identity;
 
         _PlayerShipModel.tag = "Player";
         _PlayerShipModel.layer = 11;

@@ -273,8 +273,7 @@ public class TreasureScene : MonoBehaviour
         {
             _CurrentChest.transform.parent = _ChestParent.transform;
             _CurrentChest.transform.localPosition = new Vector3(0, 0, 0);
-            // All four components are zero here, not the identity quaternion (0,0,0,1).
-            _CurrentChest.transform.rotation = new Quaternion(0, 0, 0, 0);
+            _CurrentChest.transform.rotation = Quaternion.identity;
         }
     }
 
