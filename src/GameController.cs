@@ -497,39 +497,39 @@ public class GameController : MonoBehaviour {
 		// The filled currencies and chests take pack slots 1, 2, ... in turn, so the pack shows
 		// them all with no gap.
 		if (_GoldCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 0;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _GoldCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 0;
+			RewardManager.Instance._ItemAmount [_AmountType] = _GoldCollected;
 		} 
 		if (_DiamondCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 1;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _DiamondCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 1;
+			RewardManager.Instance._ItemAmount [_AmountType] = _DiamondCollected;
 		} 
 		if (_WoodenChestCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 5;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _WoodenChestCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 5;
+			RewardManager.Instance._ItemAmount [_AmountType] = _WoodenChestCollected;
 		} 
 		if (_BronzeChestCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 6;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _BronzeChestCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 6;
+			RewardManager.Instance._ItemAmount [_AmountType] = _BronzeChestCollected;
 		} 
 		if (_SilverChestCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 7;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _SilverChestCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 7;
+			RewardManager.Instance._ItemAmount [_AmountType] = _SilverChestCollected;
 		} 
 		if (_GoldenChestCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 8;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _GoldenChestCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 8;
+			RewardManager.Instance._ItemAmount [_AmountType] = _GoldenChestCollected;
 		} 
 		if (_BlackChestCollected > 0) {
-			RewardManager.Instance._ItemType [_AmountType + 1] = 9;
-			RewardManager.Instance._ItemAmount [_AmountType + 1] = _BlackChestCollected;
 			_AmountType++;
+			RewardManager.Instance._ItemType [_AmountType] = 9;
+			RewardManager.Instance._ItemAmount [_AmountType] = _BlackChestCollected;
 		}
 		if (_AmountType > 0) {
 			RewardManager.Instance.CallItemPackReceive (_AmountType);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 using System.Text;
 
@@ -262,7 +263,7 @@ namespace QuestGroup
 
             QuestTypeChecking();
             UpdateAllQuestUI();
-            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
+            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -280,7 +281,7 @@ namespace QuestGroup
             }
 
             UpdateAllQuestUI();
-            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
+            PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
         }
 
         void SaveCurrentQuestProgress(int questNO, int value)
@@ -570,11 +571,11 @@ namespace QuestGroup
             // A missing or empty date is set to now, so the first run never triggers a reroll.
             if (!PlayerPrefs.HasKey("LastActiveDate") || PlayerPrefs.GetString("LastActiveDate") == string.Empty || PlayerPrefs.GetString("LastActiveDate") == null)
             {
-                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
+                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
             }
 
             string _LastActiveDate = PlayerPrefs.GetString("LastActiveDate");
-            DateTime _CurrentDate = Convert.ToDateTime(_LastActiveDate, System.Globalization.CultureInfo.InvariantCulture);
+            DateTime _CurrentDate = Convert.ToDateTime(_LastActiveDate, CultureInfo.InvariantCulture);
             DateTime _MyCurrentDate = DateTime.Now;
 
             int _DifferentDay = Mathf.Abs((_MyCurrentDate.Date - _CurrentDate.Date).Days);
@@ -583,7 +584,7 @@ namespace QuestGroup
             {
                 //Call quest reset
                 ResetAllQuest();
-                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
+                PlayerData.Instance.SaveString("LastActiveDate", Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture));
             }        
         }
 
