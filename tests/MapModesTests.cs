@@ -224,9 +224,7 @@ public class MapModesTests
         Engine.LoadSceneNow("Map016");
         GameController game = Find<GameController>("UI");
         play.Do("wait 12");
-        GameObject boss = GameObject.Find("Enemy Boss Type (Nav)(Clone)");
-        boss.GetComponent<EnemyMoving>()._IdleType = true;
-        boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(0, 0, 300));
+        Play.HoldOff(GameObject.Find("Enemy Boss Type (Nav)(Clone)"));
         play.Do("wait 160");
         Assert.False(GameController._GameEnd);
         Assert.Contains("text Score Text: 00:0", play.Show());

@@ -241,11 +241,7 @@ public class MapTests
             foreach (GameObject shark in Engine.SceneObjects().Where(o => o.name == "Shark(Clone)"))
                 if (seen.Add(shark)) spawned.Add(Time.time);
             GameObject boss = Find("Enemy Boss Type (Nav)(Clone)");
-            if (boss != null && !boss.GetComponent<EnemyMoving>()._IdleType)
-            {
-                boss.GetComponent<EnemyMoving>()._IdleType = true;
-                boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(Find("Player").transform.position + new Vector3(0, 0, 300));
-            }
+            if (boss != null && !boss.GetComponent<EnemyMoving>()._IdleType) Play.HoldOff(boss);
         }
         Assert.Equal(2, spawned.Count);
         Assert.True(spawned[1] - spawned[0] < 30);

@@ -44,5 +44,12 @@ public sealed class Play : IDisposable
         return Engine.SceneName;
     }
 
+    /// <summary>Holds the boss off: idle, as the game's idle type allows, and 300 ahead of the player.</summary>
+    public static void HoldOff(GameObject boss)
+    {
+        boss.GetComponent<EnemyMoving>()._IdleType = true;
+        boss.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(GameObject.Find("Player").transform.position + new Vector3(0, 0, 300));
+    }
+
     public void Dispose() { File.Delete(_Prefs); }
 }
