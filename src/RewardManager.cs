@@ -350,8 +350,7 @@ public class RewardManager : MonoBehaviour
 
 	public void CloseRewardPanel ()
 	{
-		// Sets an animator parameter with an empty name.
-		_CurrentRewardPanel.GetComponent<Animator> ().SetBool ("", true);
+		_CurrentRewardPanel.GetComponent<Animator> ().SetBool ("PanelOff", true);
 
 	}
 
