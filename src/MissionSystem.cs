@@ -218,8 +218,8 @@ public class MissionSystem : MonoBehaviour
                 _MissionPanel[i]._RewardSign.sprite = _MissionData[missionTypeTemp]._RewardSprite;
                 _MissionPanel[i]._RewardAmountText.text = "x" + _MissionData[missionTypeTemp]._RewardAmount.ToString();
 
-                float missionProgress = (float)_MissionProgress[i];
-                float missionTarget = (float)_MissionData[missionTypeTemp]._MissionTarget;
+                float missionProgress = _MissionProgress[i];
+                float missionTarget = _MissionData[missionTypeTemp]._MissionTarget;
                 // With 3 of 5 done, fill is 0.6; over-target progress gives above 1, which Image
                 // clamps.
                 _MissionPanel[i]._MissionProgressBar.fillAmount = (missionProgress / missionTarget);

@@ -66,7 +66,7 @@ public class WantedInfoPanel : MonoBehaviour {
         float value = PlayerPrefs.GetInt ("Wanted" + stage);
 
         _WantedHeadText.text = "WANTED " + stage;
-        _WantedGoldBG.fillAmount = (float) (value / 100);
+        _WantedGoldBG.fillAmount = value / 100;
         _WantedProgressText.text = value + "%";
 
         UpdateStartButton (value);
