@@ -113,17 +113,17 @@ public class PowerupSystem : MonoBehaviour {
         UpdatePowerupUI();
     }
 
-    private void UpdatePowerupButton(int num, int powerupType, bool selected) {
+    private void UpdatePowerupButton(int slot, int powerupType, bool selected) {
         if (selected) {
-            _PowerupSignImage[num].color = _SelectedColor;
+            _PowerupSignImage[slot].color = _SelectedColor;
             // A selected slot shows "USE" and hides the price icon in place of its price.
-            _PowerupPriceText[num].text = "USE";
-            _PowerupPriceSign[num].enabled = false;
+            _PowerupPriceText[slot].text = "USE";
+            _PowerupPriceSign[slot].enabled = false;
         }
         else {
-            _PowerupSignImage[num].color = _NonSelectedColor;
-            _PowerupPriceText[num].text = _PowerupData[powerupType]._PowerupPrice.ToString();
-            _PowerupPriceSign[num].enabled = true;
+            _PowerupSignImage[slot].color = _NonSelectedColor;
+            _PowerupPriceText[slot].text = _PowerupData[powerupType]._PowerupPrice.ToString();
+            _PowerupPriceSign[slot].enabled = true;
         }
     }
 }
