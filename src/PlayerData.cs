@@ -114,26 +114,25 @@ public class PlayerData: MonoBehaviour {
 		int shipAmountTier1 = 9;
 		int shipAmountTier2 = 12;
 		int shipAmountTier3 = 8;
-		int i2;
-		for (i2 = 1; i2 <= shipAmountTier1; i2++) {
-			if (i2 < 10)
-				PlayerPrefs.SetInt("ShipLevel10" + i2, 50);
+		for (int i = 1; i <= shipAmountTier1; i++) {
+			if (i < 10)
+				PlayerPrefs.SetInt("ShipLevel10" + i, 50);
 			else
-				PlayerPrefs.SetInt("ShipLevel1" + i2, 50);
+				PlayerPrefs.SetInt("ShipLevel1" + i, 50);
 		}
 
-		for (i2 = 1; i2 <= shipAmountTier2; i2++) {
-			if (i2 < 10)
-				PlayerPrefs.SetInt("ShipLevel20" + i2, 50);
+		for (int i = 1; i <= shipAmountTier2; i++) {
+			if (i < 10)
+				PlayerPrefs.SetInt("ShipLevel20" + i, 50);
 			else
-				PlayerPrefs.SetInt("ShipLevel2" + i2, 50);
+				PlayerPrefs.SetInt("ShipLevel2" + i, 50);
 		}
 
-		for (i2 = 1; i2 <= shipAmountTier3; i2++) {
-			if (i2 < 10)
-				PlayerPrefs.SetInt("ShipLevel30" + i2, 50);
+		for (int i = 1; i <= shipAmountTier3; i++) {
+			if (i < 10)
+				PlayerPrefs.SetInt("ShipLevel30" + i, 50);
 			else
-				PlayerPrefs.SetInt("ShipLevel3" + i2, 50);
+				PlayerPrefs.SetInt("ShipLevel3" + i, 50);
 		}
 
 		// Load again to refresh all data

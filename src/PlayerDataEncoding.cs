@@ -109,29 +109,28 @@ public class PlayerDataEncoding : MonoBehaviour {
         _AllPlayersArray[0].Shiptier2Level = new int[shipAmountTier2 + 1];
         _AllPlayersArray[0].Shiptier3Level = new int[shipAmountTier3 + 1];
 
-        int i2;
-        for (i2 = 1; i2 <= shipAmountTier1; i2++) {
+        for (int i = 1; i <= shipAmountTier1; i++) {
             // Ship keys are tier digit plus a two-digit index: tier 1 ship 5 is ShipLevel105, tier
             // 2 ship 12 is ShipLevel212.
-            if (i2 < 10) {
-                _AllPlayersArray[0].Shiptier1Level[i2] = PlayerPrefs.GetInt("ShipLevel10" + i2);
+            if (i < 10) {
+                _AllPlayersArray[0].Shiptier1Level[i] = PlayerPrefs.GetInt("ShipLevel10" + i);
             }
             else
-                _AllPlayersArray[0].Shiptier1Level[i2] = PlayerPrefs.GetInt("ShipLevel1" + i2);
+                _AllPlayersArray[0].Shiptier1Level[i] = PlayerPrefs.GetInt("ShipLevel1" + i);
         }
 
-        for (i2 = 1; i2 <= shipAmountTier2; i2++) {
-            if (i2 < 10)
-                _AllPlayersArray[0].Shiptier2Level[i2] = PlayerPrefs.GetInt("ShipLevel20" + i2);
+        for (int i = 1; i <= shipAmountTier2; i++) {
+            if (i < 10)
+                _AllPlayersArray[0].Shiptier2Level[i] = PlayerPrefs.GetInt("ShipLevel20" + i);
             else
-                _AllPlayersArray[0].Shiptier2Level[i2] = PlayerPrefs.GetInt("ShipLevel2" + i2);
+                _AllPlayersArray[0].Shiptier2Level[i] = PlayerPrefs.GetInt("ShipLevel2" + i);
         }
 
-        for (i2 = 1; i2 <= shipAmountTier3; i2++) {
-            if (i2 < 10)
-                _AllPlayersArray[0].Shiptier3Level[i2] = PlayerPrefs.GetInt("ShipLevel30" + i2);
+        for (int i = 1; i <= shipAmountTier3; i++) {
+            if (i < 10)
+                _AllPlayersArray[0].Shiptier3Level[i] = PlayerPrefs.GetInt("ShipLevel30" + i);
             else
-                _AllPlayersArray[0].Shiptier3Level[i2] = PlayerPrefs.GetInt("ShipLevel3" + i2);
+                _AllPlayersArray[0].Shiptier3Level[i] = PlayerPrefs.GetInt("ShipLevel3" + i);
         }
 
         _AllPlayersArray[0].ShipParttier1 = PlayerPrefs.GetInt("ShipParttier1");
@@ -220,28 +219,27 @@ public class PlayerDataEncoding : MonoBehaviour {
         if (playerArray[0].Shiptier3Level == null || playerArray[0].Shiptier3Level.Length < shipAmountTier3 + 1)
             playerArray[0].Shiptier3Level = new int[shipAmountTier3 + 1];
 
-        int i2;
-        for (i2 = 1; i2 <= shipAmountTier1; i2++) {
-            if (i2 < 10) {
-                PlayerPrefs.SetInt("ShipLevel10" + i2, playerArray[0].Shiptier1Level[i2]);
+        for (int i = 1; i <= shipAmountTier1; i++) {
+            if (i < 10) {
+                PlayerPrefs.SetInt("ShipLevel10" + i, playerArray[0].Shiptier1Level[i]);
             }
             else {
-                PlayerPrefs.SetInt("ShipLevel1" + i2, playerArray[0].Shiptier1Level[i2]);
+                PlayerPrefs.SetInt("ShipLevel1" + i, playerArray[0].Shiptier1Level[i]);
             }
         }
 
-        for (i2 = 1; i2 <= shipAmountTier2; i2++) {
-            if (i2 < 10)
-                PlayerPrefs.SetInt("ShipLevel20" + i2, playerArray[0].Shiptier2Level[i2]);
+        for (int i = 1; i <= shipAmountTier2; i++) {
+            if (i < 10)
+                PlayerPrefs.SetInt("ShipLevel20" + i, playerArray[0].Shiptier2Level[i]);
             else
-                PlayerPrefs.SetInt("ShipLevel2" + i2, playerArray[0].Shiptier2Level[i2]);
+                PlayerPrefs.SetInt("ShipLevel2" + i, playerArray[0].Shiptier2Level[i]);
         }
 
-        for (i2 = 1; i2 <= shipAmountTier3; i2++) {
-            if (i2 < 10)
-                PlayerPrefs.SetInt("ShipLevel30" + i2, playerArray[0].Shiptier3Level[i2]);
+        for (int i = 1; i <= shipAmountTier3; i++) {
+            if (i < 10)
+                PlayerPrefs.SetInt("ShipLevel30" + i, playerArray[0].Shiptier3Level[i]);
             else
-                PlayerPrefs.SetInt("ShipLevel3" + i2, playerArray[0].Shiptier3Level[i2]);
+                PlayerPrefs.SetInt("ShipLevel3" + i, playerArray[0].Shiptier3Level[i]);
         }
 
         PlayerPrefs.SetInt("ShipParttier1", playerArray[0].ShipParttier1);
