@@ -63,25 +63,25 @@ public class BGMSource : MonoBehaviour {
         }
     }
 
-    public void ChangeBGM(int num)
+    public void ChangeBGM(int track)
     {
         _Waiting = false;
 
         // Starting at volume 0 lets FixedUpdate fade the new track in.
         GetComponent<AudioSource>().volume = 0;
-        GetComponent<AudioSource>().clip = _BGMList[num];
+        GetComponent<AudioSource>().clip = _BGMList[track];
         ResumeBGM();
     }
 
     /// <summary>
     /// Fades out the current track for the delay, then swaps the clip and fades in.
     /// </summary>
-    public void ChangeBGM(int num, float delay)
+    public void ChangeBGM(int track, float delay)
     {
         _Waiting = true;
         _Changing = true;
 
-        StartCoroutine(Waiting(num, delay));
+        StartCoroutine(Waiting(track, delay));
     }
 
     public void ResumeBGM()
@@ -99,14 +99,14 @@ public class BGMSource : MonoBehaviour {
         GetComponent<AudioSource>().Stop();
     }
 
-    IEnumerator Waiting(int num, float delay)
+    IEnumerator Waiting(int track, float delay)
     {
         yield return new WaitForSeconds(delay);
 
         _Changing = false;
         _Waiting = false;
         GetComponent<AudioSource>().volume = 0;
-        GetComponent<AudioSource>().clip = _BGMList[num];
+        GetComponent<AudioSource>().clip = _BGMList[track];
         ResumeBGM();
     }
 }
