@@ -145,7 +145,7 @@ public class WorldObjectDetector : MonoBehaviour {
         // image is made.
         if (_TutorialShowed[num] == false) {
             _TutorialShowed[num] = true;
-            _CurrentFocusImage[num] = (GameObject) Instantiate (_FocusImage);
+            _CurrentFocusImage[num] = Instantiate (_FocusImage);
             _CurrentFocusImage[num].GetComponent<WorldObjectFollower>().SetFocusObjectNumber(num);
             _CurrentFocusImage[num].GetComponentInChildren<Text> ().text = _GuideText[num];
             _CurrentFocusImage[num].transform.SetParent (_TargetCanvasRect);
