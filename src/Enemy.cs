@@ -760,11 +760,11 @@ public class Enemy : MonoBehaviour
     private float FindDistance(Vector3 Position1, Vector3 Position2)
     {
         // This is distance on the XZ plane only; height is ignored.
-        float _Calculate1 = Mathf.Pow(Mathf.Abs(Position1.x - Position2.x), 2);
-        float _Calculate2 = Mathf.Pow(Mathf.Abs(Position1.z - Position2.z), 2);
-        float _Calculate3 = Mathf.Sqrt(_Calculate1 + _Calculate2);
+        float _SquaredDistanceX = Mathf.Pow(Mathf.Abs(Position1.x - Position2.x), 2);
+        float _SquaredDistanceZ = Mathf.Pow(Mathf.Abs(Position1.z - Position2.z), 2);
+        float _Distance = Mathf.Sqrt(_SquaredDistanceX + _SquaredDistanceZ);
 
-        return _Calculate3;
+        return _Distance;
     }
 
     private void SetPlayerCompass()
