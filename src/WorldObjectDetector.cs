@@ -140,33 +140,33 @@ public class WorldObjectDetector : MonoBehaviour {
     }
 
     //If found, then create its focus UI image
-    private void ShowFocusImageOnCanvas (GameObject GOJ, int num) {
+    private void ShowFocusImageOnCanvas (GameObject GOJ, int focusObjectNumber) {
         // Each object is highlighted at most once per stage; the flag is set before the focus
         // image is made.
-        if (_TutorialShowed[num] == false) {
-            _TutorialShowed[num] = true;
-            _CurrentFocusImage[num] = Instantiate (_FocusImage);
-            _CurrentFocusImage[num].GetComponent<WorldObjectFollower>().SetFocusObjectNumber(num);
-            _CurrentFocusImage[num].GetComponentInChildren<Text> ().text = _GuideText[num];
-            _CurrentFocusImage[num].transform.SetParent (_TargetCanvasRect);
-            _CurrentFocusImage[num].GetComponent<RectTransform> ().anchoredPosition = GetWorldObjectPositionOnCanvas (GOJ);
-            _CurrentFocusImage[num].transform.localScale = new Vector3 (1, 1, 1);
+        if (_TutorialShowed[focusObjectNumber] == false) {
+            _TutorialShowed[focusObjectNumber] = true;
+            _CurrentFocusImage[focusObjectNumber] = Instantiate (_FocusImage);
+            _CurrentFocusImage[focusObjectNumber].GetComponent<WorldObjectFollower>().SetFocusObjectNumber(focusObjectNumber);
+            _CurrentFocusImage[focusObjectNumber].GetComponentInChildren<Text> ().text = _GuideText[focusObjectNumber];
+            _CurrentFocusImage[focusObjectNumber].transform.SetParent (_TargetCanvasRect);
+            _CurrentFocusImage[focusObjectNumber].GetComponent<RectTransform> ().anchoredPosition = GetWorldObjectPositionOnCanvas (GOJ);
+            _CurrentFocusImage[focusObjectNumber].transform.localScale = new Vector3 (1, 1, 1);
         }
     }
 
     //Trigger dialogue when tutorial focus item appeared on the screen base on it number
-    private void ShowDialogue (int num) {
+    private void ShowDialogue (int focusObjectNumber) {
         if (GameObject.Find ("Tutorial Panel")) {
 
-            if (num == 1) {
+            if (focusObjectNumber == 1) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial> ().TutorialHealthBarrel ();
-            } else if (num == 4) {
+            } else if (focusObjectNumber == 4) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial> ().TutorialPirateTreasure ();
-            } else if (num == 5) {
+            } else if (focusObjectNumber == 5) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial>().TutorialBombCrate();
-            } else if (num == 6) {
+            } else if (focusObjectNumber == 6) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial> ().TutorialPowerup ();
-            } else if (num == 7) {
+            } else if (focusObjectNumber == 7) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial>().TutorialBossFound();
             } 
 

@@ -33,18 +33,18 @@ public class WorldObjectFollower : MonoBehaviour {
     }
 
     //Trigger dialogue when tutorial focus item appeared on the screen base on it number
-    private void ShowDialogue (int num) {
+    private void ShowDialogue (int focusObjectNumber) {
         if (GameObject.Find ("Tutorial Panel")) {
 
-            if (num == 1) {
+            if (focusObjectNumber == 1) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial> ().TutorialHealthBarrel ();
-            } else if (num == 4) {
+            } else if (focusObjectNumber == 4) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial> ().TutorialPirateTreasure ();
-            } else if (num == 5) {
+            } else if (focusObjectNumber == 5) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial>().TutorialBombCrate();
-            } else if (num == 6) {
+            } else if (focusObjectNumber == 6) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial> ().TutorialPowerup ();
-            } else if (num == 7) {
+            } else if (focusObjectNumber == 7) {
                 GameObject.Find ("Tutorial Panel").GetComponent<Tutorial>().TutorialBossFound();
             }
 
