@@ -127,7 +127,7 @@ public class UI : MonoBehaviour {
 		if (_OnSceneChanging == false) {
 			_OnSceneChanging = true;
 			this.GetComponent<CanvasGroup> ().interactable = false;
-			_LoadingPanelTemp = (GameObject)Instantiate(_LoadingPanel);
+			_LoadingPanelTemp = Instantiate(_LoadingPanel);
 			StartCoroutine (LoadNewScene (_SceneName));
 		}
 

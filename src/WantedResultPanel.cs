@@ -45,7 +45,7 @@ public class WantedResultPanel : MonoBehaviour {
         }
         float value = PlayerPrefs.GetInt ("Wanted" + stage);
 
-        _WantedGoldBG.fillAmount = (float) (value / 100);
+        _WantedGoldBG.fillAmount = value / 100;
         _WantedProgressText.text = value + "%";
 
         if (_GameControllerScript._IsWin == true) {
