@@ -192,9 +192,9 @@ public class Item : MonoBehaviour
 
     private float FindDistance(Vector3 Position1, Vector3 Position2) {
         float Distance;
-        float Num1 = Mathf.Pow(Mathf.Abs(Position1.x - Position2.x), 2);
-        float Num2 = Mathf.Pow(Mathf.Abs(Position1.z - Position2.z), 2);
-        Distance = Mathf.Sqrt(Num1 + Num2);
+        float SquaredDistanceX = Mathf.Pow(Mathf.Abs(Position1.x - Position2.x), 2);
+        float SquaredDistanceZ = Mathf.Pow(Mathf.Abs(Position1.z - Position2.z), 2);
+        Distance = Mathf.Sqrt(SquaredDistanceX + SquaredDistanceZ);
         return Distance;
     }
 

@@ -52,11 +52,11 @@ public class ResultPanel : MonoBehaviour
 		StartCoroutine (StartResultTimeline ());
 	}
 
-	public void PlayStarSound (int num)
+	public void PlayStarSound (int starNumber)
 	{
 		// Plays the star sound only for an unlocked star, e.g. with _StarUnlocked 2, calls for 1
 		// and 2 play and 3 stays silent.
-		if (num <= _GameControllerScript._StarUnlocked) {
+		if (starNumber <= _GameControllerScript._StarUnlocked) {
 			GetComponent<AudioSource> ().PlayOneShot (_StarUnlockedSound);
 		}
 	}
