@@ -51,10 +51,10 @@ public class WantedResultPanel : MonoBehaviour {
         if (_GameControllerScript._IsWin == true) {
             _TimeLeftText.text = _GameControllerScript._FinalTimeLeft;
 
-            //Calculate Reward Ruby
-            int _RewardRuby = Mathf.CeilToInt (_GameControllerScript._TimeCountdown * 10);
-            _TimeLeftBonusRewardQuantity.text = "+" + _RewardRuby;
-            PlayerData.Instance.ReceiveItem(Database.Instance._ItemPlayerPrefsName[0], _RewardRuby); // 0 = Ruby
+            //Calculate Reward Gold
+            int _RewardGold = Mathf.CeilToInt (_GameControllerScript._TimeCountdown * 10);
+            _TimeLeftBonusRewardQuantity.text = "+" + _RewardGold;
+            PlayerData.Instance.ReceiveItem(Database.Instance._ItemPlayerPrefsName[0], _RewardGold); // 0 = Gold
         }
 
         else {
